@@ -1,0 +1,9 @@
+public enum ButtonType
+{
+    CLEAR,
+    DOUBLE,
+    INFO,
+    REPEAT,
+    ODDS,
+    EVENS
+}

@@ -1,0 +1,6 @@
+public enum Music
+{
+    BUTTON,
+    CHIPS,
+    UNDO
+}

@@ -1,0 +1,6 @@
+public class NotEnoughCoinsException : System.Exception
+{
+    public NotEnoughCoinsException(): base()
+    {
+    }
+}
