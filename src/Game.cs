@@ -648,7 +648,7 @@ public class Game : MonoBehaviour, GameCentre
                 obj.GetComponent<UISetup>().DisableInputField();
                 obj.transform.GetChild(0).GetComponent<Text>().text = i.ToString();
                 obj.transform.GetChild(0).GetComponent<Outline>().enabled = false;
-                obj.name = (i).ToString("D3");
+                obj.name = (j * 100 + i).ToString("D3");
             }
         }
     }

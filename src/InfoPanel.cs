@@ -43,6 +43,7 @@ public class InfoPanel : MonoBehaviour
     public PageControl hisPageControl;
     public PageControl resPageControl;
 
+    public static string serverURL = "http://203.0.113.10:8029";
     string data = "";
 
     public Text totalPlayT, totalWinT;
@@ -113,19 +114,19 @@ public class InfoPanel : MonoBehaviour
 
         // This default URL carries no offset, so a game type without its own case always gets the
         // first page whatever the page number.
-        string url = "http://203.0.113.10:8029/gameserver/gameHistoryREST/index?username=" + GameController.Instance.userName + "&gameName=AB1";
+        string url = serverURL + "/gameserver/gameHistoryREST/index?username=" + GameController.Instance.userName + "&gameName=AB1";
 
         switch (UIManager.Instance.gameType)
         {
             case UIManager.GameType.TC1:
-                url = "http://203.0.113.10:8029/gameserver/gameHistoryREST/index?username=" + GameController.Instance.userName + "&gameName=TC1" + "&offset=" + currentOffset;
+                url = serverURL + "/gameserver/gameHistoryREST/index?username=" + GameController.Instance.userName + "&gameName=TC1" + "&offset=" + currentOffset;
                 break;
             case UIManager.GameType.GameS2W:
-                url = "http://203.0.113.10:8029/gameserver/gameHistoryREST/index?username=" + GameController.Instance.userName + "&gameName=STW1" + "&offset=" + currentOffset;
+                url = serverURL + "/gameserver/gameHistoryREST/index?username=" + GameController.Instance.userName + "&gameName=STW1" + "&offset=" + currentOffset;
                 break;
 
             case UIManager.GameType.JJ1:
-                url = "http://203.0.113.10:8029/gameserver/gameHistoryREST/index?username=" + GameController.Instance.userName + "&gameName=JJ1" + "&offset=" + currentOffset;
+                url = serverURL + "/gameserver/gameHistoryREST/index?username=" + GameController.Instance.userName + "&gameName=JJ1" + "&offset=" + currentOffset;
                 break;
         }
 
@@ -163,19 +164,19 @@ public class InfoPanel : MonoBehaviour
         // This stays empty, so fromDate and toDate are sent with no value.
         string formattedStartDate = string.Empty;
 
-        string url = "http://203.0.113.10:8029/gameserver/printerGameResultREST/listTodayGames?username=" + GameController.Instance.userName + "&game=AB1" + "&time=" + fromDate + "&offset=" + currentOffset;
+        string url = serverURL + "/gameserver/printerGameResultREST/listTodayGames?username=" + GameController.Instance.userName + "&game=AB1" + "&time=" + fromDate + "&offset=" + currentOffset;
 
         switch (UIManager.Instance.gameType)
         {
             case UIManager.GameType.TC1:
-                url = "http://203.0.113.10:8029/gameserver/printerGameResultREST/listTodayGames?username=" + GameController.Instance.userName + "&game=TC1" + "&fromDate=" + formattedStartDate + "&toDate=" + formattedStartDate + "&time=" + fromDate + "&offset=" + currentOffset;
+                url = serverURL + "/gameserver/printerGameResultREST/listTodayGames?username=" + GameController.Instance.userName + "&game=TC1" + "&fromDate=" + formattedStartDate + "&toDate=" + formattedStartDate + "&time=" + fromDate + "&offset=" + currentOffset;
                 break;
             case UIManager.GameType.GameS2W:
-                url = "http://203.0.113.10:8029/gameserver/printerGameResultREST/listTodayGames?username=" + GameController.Instance.userName + "&game=STW1" + "&fromDate=" + formattedStartDate + "&toDate=" + formattedStartDate + "&time=" + fromDate + "&offset=" + currentOffset;
+                url = serverURL + "/gameserver/printerGameResultREST/listTodayGames?username=" + GameController.Instance.userName + "&game=STW1" + "&fromDate=" + formattedStartDate + "&toDate=" + formattedStartDate + "&time=" + fromDate + "&offset=" + currentOffset;
                 break;
 
             case UIManager.GameType.JJ1:
-                url = "http://203.0.113.10:8029/gameserver/printerGameResultREST/listTodayGames?username=" + GameController.Instance.userName + "&game=JJ1" + "&fromDate=" + formattedStartDate + "&toDate=" + formattedStartDate + "&time=" + fromDate + "&offset=" + currentOffset;
+                url = serverURL + "/gameserver/printerGameResultREST/listTodayGames?username=" + GameController.Instance.userName + "&game=JJ1" + "&fromDate=" + formattedStartDate + "&toDate=" + formattedStartDate + "&time=" + fromDate + "&offset=" + currentOffset;
                 break;
         }
 
@@ -433,7 +434,7 @@ public class InfoPanel : MonoBehaviour
         {
             case UIManager.GameType.TC1:
 
-                url = "http://203.0.113.10:8029/gameserver/gameHistoryREST/index?username=" + GameController.Instance.userName + "&gameName=TC1" + "&offset=" + currentOffset;
+                url = serverURL + "/gameserver/gameHistoryREST/index?username=" + GameController.Instance.userName + "&gameName=TC1" + "&offset=" + currentOffset;
                 Debug.Log(url);
                 WWW www3 = new WWW(url);
                 StartCoroutine(LoadData(www3));
@@ -452,7 +453,7 @@ public class InfoPanel : MonoBehaviour
 
             case UIManager.GameType.GameS2W:
 
-                url = "http://203.0.113.10:8029/gameserver/gameHistoryREST/index?username=" + GameController.Instance.userName + "&gameName=STW1" + "&offset=" + currentOffset;
+                url = serverURL + "/gameserver/gameHistoryREST/index?username=" + GameController.Instance.userName + "&gameName=STW1" + "&offset=" + currentOffset;
                 Debug.Log(url);
                 WWW www2 = new WWW(url);
                 StartCoroutine(LoadData(www2));
@@ -469,7 +470,7 @@ public class InfoPanel : MonoBehaviour
 
                 break;
             case UIManager.GameType.JJ1:
-                url = "http://203.0.113.10:8029/gameserver/gameHistoryREST/index?username=" + GameController.Instance.userName + "&gameName=JJ1" + "&offset=" + currentOffset;
+                url = serverURL + "/gameserver/gameHistoryREST/index?username=" + GameController.Instance.userName + "&gameName=JJ1" + "&offset=" + currentOffset;
 
                 WWW www1 = new WWW(url);
                 StartCoroutine(LoadData(www1));

@@ -46,7 +46,7 @@ namespace Sfs2X.Entities
     }
 }
 
-namespace Sfs2X.Entities.Managers
+namespace Sfs2X
 {
     public class UserManager
     {

@@ -75,10 +75,6 @@ namespace Sfs2X.Requests
             this.room = room;
         }
 
-        public ExtensionRequest(string extCmd, ISFSObject parameters) : this(extCmd, parameters, null)
-        {
-        }
-
         public SFSObject ToMessage()
         {
             SFSObject msg = new SFSObject();

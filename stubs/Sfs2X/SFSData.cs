@@ -23,28 +23,18 @@ namespace Sfs2X.Entities.Data
         void PutUtfString(string key, string val);
         void PutSFSArray(string key, ISFSArray val);
         void PutSFSObject(string key, ISFSObject val);
-        int Size();
     }
 
     public interface ISFSArray : ICollection
     {
         void AddSFSObject(ISFSObject val);
         ISFSObject GetSFSObject(int index);
-        void AddInt(int val);
-        int GetInt(int index);
-        void AddUtfString(string val);
-        string GetUtfString(int index);
     }
 
     public class SFSObject : ISFSObject
     {
         Dictionary<string, object> values = new Dictionary<string, object>();
         List<string> keys = new List<string>();
-
-        public static SFSObject NewInstance()
-        {
-            return new SFSObject();
-        }
 
         void Put(string key, object val)
         {
@@ -55,7 +45,7 @@ namespace Sfs2X.Entities.Data
             values[key] = val;
         }
 
-        object Get(string key)
+        internal object Get(string key)
         {
             object val;
             values.TryGetValue(key, out val);
@@ -76,12 +66,6 @@ namespace Sfs2X.Entities.Data
         public void PutUtfString(string key, string val) { Put(key, val); }
         public void PutSFSArray(string key, ISFSArray val) { Put(key, val); }
         public void PutSFSObject(string key, ISFSObject val) { Put(key, val); }
-        public int Size() { return keys.Count; }
-
-        public override string ToString()
-        {
-            return ToJson(this).ToJsonString();
-        }
 
         // Wire form: every value is tagged so the type survives, e.g. {"balance":{"i":100},"tc":{"s":"123"}}
         public static JsonNode ToJson(object val)
@@ -163,20 +147,10 @@ namespace Sfs2X.Entities.Data
     {
         List<object> items = new List<object>();
 
-        public static SFSArray NewInstance()
-        {
-            return new SFSArray();
-        }
-
         internal void Add(object val) { items.Add(val); }
 
         public void AddSFSObject(ISFSObject val) { items.Add(val); }
         public ISFSObject GetSFSObject(int index) { return items[index] as ISFSObject; }
-        public void AddInt(int val) { items.Add(val); }
-        public int GetInt(int index) { object v = items[index]; return v is int ? (int)v : 0; }
-        public void AddUtfString(string val) { items.Add(val); }
-        public string GetUtfString(int index) { object v = items[index]; return v == null ? null : v.ToString(); }
-        public int Size() { return items.Count; }
 
         public int Count { get { return items.Count; } }
         public bool IsSynchronized { get { return false; } }

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class BulletinBoard : MonoBehaviour
+{
+    public void Enable(bool enable)
+    {
+        gameObject.SetActive(enable);
+    }
+}
