@@ -22,7 +22,6 @@ public static class Game90Scene
     {
         GameObject canvas = Ui.Obj(canvasName, null);
         canvas.AddComponent<Canvas>();
-        prefabHolder = null;
 
         // The first child of the Canvas: AssetLoader hands it to UIManager.
         GameObject gameObject = Ui.Obj(gameName, canvas.transform);
@@ -118,7 +117,7 @@ public static class Game90Scene
         game.highlight = BuildHighlight(t);
 
         game.Result = Ui.Text("ResultTxt", t);
-        game.winTxt = Ui.Text("WinTxt", t);
+        game.winTxt = Ui.Text("GameWinTxt", t);
         game.txtInPlay = Ui.Text("InPlayTxt", t);
         game.txtTimer = Ui.Text("TimerTxt", t);
         game.txtRoomID = Ui.Text("RoomIdTxt", t);
@@ -150,7 +149,7 @@ public static class Game90Scene
         game.totalPlayInfoPrefab = InfoPrefab("TotalPlayInfo", "TotalTxt");
         game.totalPlayInfoRPrefab = InfoPrefab("TotalPlayInfoR", "TotalTxt");
 
-        GameObject winDialog = Prefab("WinDialog");
+        GameObject winDialog = Ui.Prefab("WinDialog");
         winDialog.AddComponent<Image>().sprite = Ui.Blank;
         WinDialog dialog = winDialog.AddComponent<WinDialog>();
         Ui.Text("YouWinTxt", winDialog.transform).text = "YOU WIN";
@@ -160,27 +159,11 @@ public static class Game90Scene
         dialog.tripleWinTxt = Ui.Text("TripleWinTxt", winDialog.transform);
         game.winDialogPrefab = winDialog;
 
-        game.lastGameHistoryPrefab = Prefab("LastGameHistory");
+        game.lastGameHistoryPrefab = Ui.Prefab("LastGameHistory");
         game.lastGameHistoryPrefab.AddComponent<Image>().sprite = Ui.Blank;
 
         game.infoPanel = InfoPanelScene.Build(t);
         return game;
-    }
-
-    // TEMP: until Ui.Prefab gives an active object hidden from Find and messages, a prefab is an
-    // active object under an inactive holder, so that its copies are active.
-    static GameObject prefabHolder;
-    static GameObject Prefab(string name)
-    {
-        if (prefabHolder == null)
-        {
-            prefabHolder = Ui.Obj("TempPrefabs", null);
-            prefabHolder.SetActive(false);
-        }
-        GameObject prefab = Ui.Prefab(name);
-        prefab.transform.SetParent(prefabHolder.transform, false);
-        prefab.SetActive(true);
-        return prefab;
     }
 
     static Sprite Named(string name)
@@ -226,7 +209,7 @@ public static class Game90Scene
     // stake, open only while the seat is selected.
     static GameObject SeatPrefab(string name)
     {
-        GameObject seat = Prefab(name);
+        GameObject seat = Ui.Prefab(name);
         seat.AddComponent<Image>().sprite = Ui.Blank;
         seat.AddComponent<Button>();
         Ui.Text("NumberTxt", seat.transform).gameObject.AddComponent<Outline>();
@@ -239,7 +222,7 @@ public static class Game90Scene
 
     static GameObject InfoPrefab(string name, params string[] texts)
     {
-        GameObject info = Prefab(name);
+        GameObject info = Ui.Prefab(name);
         info.AddComponent<Image>().sprite = Ui.Blank;
         foreach (string text in texts)
         {
@@ -267,7 +250,7 @@ public static class Game90Scene
         wheelScript.powerSpinImg.gameObject.SetActive(false);
         wheelScript.powerValSprite = Ui.Sprites(10);
 
-        wheelScript.coinPSPrefab = Prefab("CoinParticles");
+        wheelScript.coinPSPrefab = Ui.Prefab("CoinParticles");
         wheelScript.coinPSPrefab.AddComponent<ParticleSystem>();
         return wheel;
     }

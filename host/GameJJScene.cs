@@ -206,9 +206,13 @@ public static class GameJJScene
         WinDialog winDialog = dialog.AddComponent<WinDialog>();
         Ui.Text("YouWinTxt", dialog.transform).text = "YOU WIN";
         winDialog.winTxt = Ui.Text("WinAmountTxt", dialog.transform);
+        // JJ1 has no sections: its dialog shows the total only, the section texts stay hidden.
         winDialog.singleWinTxt = Ui.Text("SingleWinTxt", dialog.transform);
         winDialog.doubleWinTxt = Ui.Text("DoubleWinTxt", dialog.transform);
         winDialog.tripleWinTxt = Ui.Text("TripleWinTxt", dialog.transform);
+        winDialog.singleWinTxt.gameObject.SetActive(false);
+        winDialog.doubleWinTxt.gameObject.SetActive(false);
+        winDialog.tripleWinTxt.gameObject.SetActive(false);
         return dialog;
     }
 

@@ -14,9 +14,9 @@ public static class GameS2WScene
         canvas.AddComponent<Canvas>();
 
         // The first child of the Canvas: AssetLoader hands it to UIManager.
-        GameObject gameObject = Ui.Obj("SpinToWin", canvas.transform);
-        GameSpin game = gameObject.AddComponent<GameSpin>();
-        Transform t = gameObject.transform;
+        GameObject gameRoot = Ui.Obj("SpinToWin", canvas.transform);
+        GameSpin game = gameRoot.AddComponent<GameSpin>();
+        Transform t = gameRoot.transform;
 
         game.wheel = BuildWheel(t);
         game.highlight = BuildHighlight(t);
@@ -33,12 +33,9 @@ public static class GameS2WScene
         {
             Button chip = Ui.Button("Chip" + chipValues[i], chips, null);
             chip.gameObject.AddComponent<HoverButton>().chips = chipValues[i];
-            Ui.Text("Value", chip.transform).text = chipValues[i].ToString();
             game.selectedChip[i] = chip.gameObject;
         }
-        game.chipImage = Ui.Sprites(chipValues.Length);
         game.chipHighLight = Ui.Image("ChipHighlight", t).gameObject;
-        game.chipHighLight.transform.position = game.selectedChip[0].transform.position;
 
         // GameSpin.Init adds the listeners of these buttons.
         game.oddsBtn = Ui.Button("OddsBtn", t, null);
@@ -92,7 +89,6 @@ public static class GameS2WScene
         GameObject winDialog = Ui.Image("WinDialog", t).gameObject;
         winDialog.AddComponent<Animator>();
         WindialogSTW windialog = winDialog.AddComponent<WindialogSTW>();
-        Ui.Text("YouWinTxt", winDialog.transform).text = "YOU WIN";
         windialog.winTxt = Ui.Text("WinAmountTxt", winDialog.transform);
         game.winDialogPrefab = winDialog;
 

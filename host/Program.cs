@@ -178,24 +178,13 @@ public static class Host
         return "commands: type <object> <text> | click <object> | key <KeyCode> | wait <seconds> | show [object] | quit";
     }
 
+    // As a pointer click: every click handler of the object gets it (a Button runs onClick, a Toggle flips).
     static string Click(GameObject target)
     {
-        Button button = target.GetComponent<Button>();
-        if (button != null)
+        Selectable selectable = target.GetComponent<Selectable>();
+        if (!target.activeInHierarchy || (selectable != null && !selectable.interactable))
         {
-            if (!button.interactable || !target.activeInHierarchy)
-            {
-                return target.name + " is not clickable now";
-            }
-            button.onClick.Invoke();
-            return string.Empty;
-        }
-
-        Toggle toggle = target.GetComponent<Toggle>();
-        if (toggle != null)
-        {
-            toggle.isOn = !toggle.isOn;
-            return string.Empty;
+            return target.name + " is not clickable now";
         }
 
         bool clicked = false;
@@ -211,37 +200,29 @@ public static class Host
         return clicked ? string.Empty : "nothing clickable on " + target.name;
     }
 
-    // The active panels (under the Canvas and under the game) and the active texts, inputs and toggles.
+    // The active panels (under the Canvas and under the game) and the active texts, inputs and toggles,
+    // those of the game two levels deep; "show <object>" shows everything below that object.
     static string Show(GameObject target)
     {
         StringBuilder sb = new StringBuilder();
-        if (target == null)
+        if (target != null)
         {
-            target = UIManager.Instance.gameObject;
-            sb.Append("panels:");
-            foreach (Transform child in target.transform)
-            {
-                if (child.gameObject.activeSelf)
-                {
-                    sb.Append(" " + child.name);
-                }
-            }
-            sb.AppendLine();
+            ShowTree(target.transform, target.name, sb, int.MaxValue);
+        }
+        else
+        {
+            Transform canvas = UIManager.Instance.transform;
             GameObject game = UIManager.Instance.game;
+            sb.AppendLine("panels:" + ActiveChildren(canvas));
             if (game != null && game.activeInHierarchy)
             {
-                sb.Append("game " + game.name + ":");
-                foreach (Transform child in game.transform)
-                {
-                    if (child.gameObject.activeSelf)
-                    {
-                        sb.Append(" " + child.name);
-                    }
-                }
-                sb.AppendLine();
+                sb.AppendLine("game " + game.name + ":" + ActiveChildren(game.transform));
+            }
+            foreach (Transform child in canvas)
+            {
+                ShowTree(child, canvas.name + "/" + child.name, sb, child.gameObject == game ? 2 : int.MaxValue);
             }
         }
-        ShowTree(target.transform, target.name, sb);
         if (EventSystem.current != null && EventSystem.current.currentSelectedGameObject != null)
         {
             sb.AppendLine("selected: " + EventSystem.current.currentSelectedGameObject.name);
@@ -249,9 +230,23 @@ public static class Host
         return sb.ToString().TrimEnd();
     }
 
-    static void ShowTree(Transform t, string path, StringBuilder sb)
+    static string ActiveChildren(Transform t)
     {
-        if (!t.gameObject.activeInHierarchy)
+        string names = string.Empty;
+        foreach (Transform child in t)
+        {
+            if (child.gameObject.activeSelf)
+            {
+                names += " " + child.name;
+            }
+        }
+        return names;
+    }
+
+    // depth: how many levels further down to look.
+    static void ShowTree(Transform t, string path, StringBuilder sb, int depth)
+    {
+        if (!t.gameObject.activeInHierarchy || depth < 0)
         {
             return;
         }
@@ -272,7 +267,7 @@ public static class Host
         }
         foreach (Transform child in t)
         {
-            ShowTree(child, path + "/" + child.name, sb);
+            ShowTree(child, path + "/" + child.name, sb, depth - 1);
         }
     }
 

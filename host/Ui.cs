@@ -62,11 +62,11 @@ public static class Ui
         return sprites;
     }
 
-    // A prefab: an inactive object outside every scene, copied with Instantiate.
+    // A prefab: an asset outside the scenes, copied with Instantiate.
     public static GameObject Prefab(string name)
     {
         GameObject go = new GameObject(name);
-        go.SetActive(false);
+        Engine.Prefab(go);
         return go;
     }
 }

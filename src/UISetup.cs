@@ -38,25 +38,29 @@ public class UISetup : MonoBehaviour, IPointerClickHandler
         }
     }
 
+    /// <summary>
+    /// Runs at Instantiate, also for the seats Game puts in the triple tabs that are hidden.
+    /// </summary>
     void Awake()
     {
         Game.betButtons.Add(this);
-    }
-
-    void Start()
-    {
         GetComponent<Button>().onClick.AddListener(PlaceChip);
     }
 
     void Update()
     {
-        // A typed stake is placed with Enter while this seat's field is selected.
-        if (inputField.gameObject.activeSelf && EventSystem.current.currentSelectedGameObject == inputField.gameObject)
+        if (inputField.gameObject.activeSelf)
         {
-            if (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter))
+            // A typed stake is placed with Enter while this seat's field is selected.
+            if (EventSystem.current.currentSelectedGameObject == inputField.gameObject)
             {
-                PlaceTypedBet();
+                if (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter))
+                {
+                    PlaceTypedBet();
+                }
             }
+            // The info boxes follow the play while the seat is selected.
+            ShowInfo();
         }
     }
 
@@ -213,11 +217,6 @@ public class UISetup : MonoBehaviour, IPointerClickHandler
         betValue = chip;
         chipTxt.text = chip > 0 ? chip.ToString() : string.Empty;
         ShowColour();
-
-        if (inputField.gameObject.activeSelf)
-        {
-            ShowInfo();
-        }
         GroupBtnScript.RefreshInfoUI();
     }
 

@@ -177,7 +177,7 @@ namespace Aptitude
 
             // The lobby is joined after every login, and UDP is set up when it is.
             lobbyJoined = false;
-            sfs.EnableLagMonitor(true, 3, 10);
+            sfs.EnableLagMonitor(true, 2, 3);
 
             if (onLoginSuccess != null)
             {
@@ -202,7 +202,7 @@ namespace Aptitude
 
         void OnLogout(BaseEvent evt)
         {
-            sfs.EnableLagMonitor(false, 3, 10);
+            sfs.EnableLagMonitor(false, 2, 3);
 
             if (onLogout != null)
             {

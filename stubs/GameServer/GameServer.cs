@@ -361,7 +361,7 @@ namespace GameServer
                     LoginError(s, user, 2, "Wrong password");
                     return;
                 }
-                if (acc.Online != null)
+                if (acc.Online != null && acc.Online != s)
                 {
                     LoginError(s, user, 206, "User " + user + " is already logged in");
                     return;

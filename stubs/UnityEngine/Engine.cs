@@ -89,6 +89,12 @@ namespace UnityEngine
             registered[name] = build;
         }
 
+        // Marks a parentless object as a prefab: an asset outside the scenes that Instantiate copies.
+        public static void Prefab(GameObject go)
+        {
+            go.prefab = true;
+        }
+
         // Advances the engine clock and runs one frame: keys, scene loads, Start, Update, tweens, coroutines, Invokes, destroys.
         public static void Step(float seconds)
         {

@@ -10,6 +10,8 @@ namespace UnityEngine
         internal bool active = true;
         // Scene of a root object (null: in no scene, e.g. a prefab or a root made outside a scene build).
         internal SceneData scene;
+        // A prefab (Engine.Prefab): never active in hierarchy, so it gets no messages and no Find sees it.
+        internal bool prefab;
         RectTransform rectTransform;
 
         public GameObject() : this("New Game Object")
@@ -57,7 +59,7 @@ namespace UnityEngine
 
         public bool activeInHierarchy
         {
-            get { return active && ((object)rectTransform.parentTransform == null || rectTransform.parentTransform.gameObject.activeInHierarchy); }
+            get { return active && ((object)rectTransform.parentTransform == null ? !prefab : rectTransform.parentTransform.gameObject.activeInHierarchy); }
         }
 
         public void SetActive(bool value)
