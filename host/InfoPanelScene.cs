@@ -41,7 +41,7 @@ public static class InfoPanelScene
             info.triplePaySlipCont = ScrollList("TriplePaySlip", info.payCheckTab.transform);
             info.payCheckTab.SetActive(false);
 
-            GameObject slot = Prefab("PaySlipSlot");
+            GameObject slot = Ui.Prefab("PaySlipSlot");
             slot.GetComponent<RectTransform>().sizeDelta = new Vector2(80, 69);
             Ui.Text("NumberTxt", slot.transform);
             Ui.Text("BetTxt", slot.transform);
@@ -56,7 +56,7 @@ public static class InfoPanelScene
         info.gameHistoryloadingPanel = Ui.Image("HistoryLoading", info.historyTab.transform).gameObject;
 
         // The history row with the children InfoPanel fills for this game.
-        GameObject row = Prefab("HistoryRow");
+        GameObject row = Ui.Prefab("HistoryRow");
         row.GetComponent<RectTransform>().sizeDelta = new Vector2(743, 50);
         if (joker)
         {
@@ -103,18 +103,6 @@ public static class InfoPanelScene
         info.reportPanel.SetActive(false);
 
         return panel;
-    }
-
-    // TEMP: until Ui.Prefab gives an active object hidden from Find and messages, a prefab is an
-    // active object under an inactive holder, so that its copies (the slots and rows) are active.
-    static GameObject Prefab(string name)
-    {
-        GameObject holder = Ui.Obj("TempPrefabs", null);
-        holder.SetActive(false);
-        GameObject prefab = Ui.Prefab(name);
-        prefab.transform.SetParent(holder.transform, false);
-        prefab.SetActive(true);
-        return prefab;
     }
 
     // A scroll list as InfoPanel reaches it: the entries go under child 0 of child 0.

@@ -147,7 +147,7 @@ public static class Host
                 return string.Empty;
 
             case "click":
-                return Click(target);
+                return Click(target, words.Length > 2 && words[2] == "right");
 
             case "key":
                 KeyCode key;
@@ -175,11 +175,12 @@ public static class Host
                 return Show(target);
         }
 
-        return "commands: type <object> <text> | click <object> | key <KeyCode> | wait <seconds> | show [object] | quit";
+        return "commands: type <object> <text> | click <object> [right] | key <KeyCode> | wait <seconds> | show [object] | quit";
     }
 
     // As a pointer click: every click handler of the object gets it (a Button runs onClick, a Toggle flips).
-    static string Click(GameObject target)
+    // "click <object> right" clicks with the right button.
+    static string Click(GameObject target, bool right)
     {
         Selectable selectable = target.GetComponent<Selectable>();
         if (!target.activeInHierarchy || (selectable != null && !selectable.interactable))
@@ -193,7 +194,12 @@ public static class Host
             IPointerClickHandler handler = component as IPointerClickHandler;
             if (handler != null)
             {
-                handler.OnPointerClick(new PointerEventData(EventSystem.current));
+                PointerEventData pointer = new PointerEventData(EventSystem.current);
+                if (right)
+                {
+                    pointer.button = PointerEventData.InputButton.Right;
+                }
+                handler.OnPointerClick(pointer);
                 clicked = true;
             }
         }

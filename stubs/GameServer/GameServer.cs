@@ -559,7 +559,7 @@ namespace GameServer
                 foreach (ISFSObject bet in bets)
                 {
                     List<string> seats = Seats(bet);
-                    valid = valid && bet.GetInt("bet") > 0 && seats.Count > 0;
+                    valid = valid && bet.GetInt("bet") >= 0 && seats.Count > 0;
                     foreach (string seat in seats)
                     {
                         valid = valid && ValidSeat(room.Name, seat);
@@ -658,7 +658,7 @@ namespace GameServer
             string lucky = Draw(room.Name);
             room.Results.Insert(0, lucky);
             room.Phase = "spinning";
-            int spin = settings.SpinSeconds > 0 ? settings.SpinSeconds : (room.Name == "STW1" ? 17 : 12);
+            int spin = settings.SpinSeconds > 0 ? settings.SpinSeconds : (room.Name == "STW1" ? 17 : 16);
             room.SpinEnd = now.AddSeconds(spin);
             Log(room.Name + " game " + room.GameId + ": lucky number " + lucky);
             AddRecord(null, room, lucky, 0, 0);

@@ -106,7 +106,7 @@ namespace UnityEngine.UI
         // A click runs the listeners if the button is active, enabled and interactable.
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (isActiveAndEnabled && interactable)
+            if (isActiveAndEnabled && interactable && eventData.button == PointerEventData.InputButton.Left)
             {
                 onClick.Invoke();
             }
@@ -137,7 +137,7 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (isActiveAndEnabled && interactable)
+            if (isActiveAndEnabled && interactable && eventData.button == PointerEventData.InputButton.Left)
             {
                 isOn = !isOn;
             }
