@@ -14,7 +14,7 @@ public static class Game90Scene
 
     public static void Build()
     {
-        BuildTable<Game>("Game90Canvas", "TripleChance");
+        BuildTable<Game>("Game90Canvas", "Game90");
     }
 
     // The table with the game component T (Game, or GameAB for AB1).
@@ -23,7 +23,8 @@ public static class Game90Scene
         GameObject canvas = Ui.Obj(canvasName, null);
         canvas.AddComponent<Canvas>();
 
-        // The first child of the Canvas: AssetLoader hands it to UIManager.
+        // The first child of the Canvas: AssetLoader hands it to UIManager. It bears the scene's name,
+        // which is what UIManager.UnloadGameScene is given.
         GameObject gameObject = Ui.Obj(gameName, canvas.transform);
         T game = gameObject.AddComponent<T>();
         Transform t = gameObject.transform;

@@ -6,6 +6,6 @@ public static class GameABScene
 {
     public static void Build()
     {
-        Game90Scene.BuildTable<GameAB>("GameABCanvas", "DoubleChance");
+        Game90Scene.BuildTable<GameAB>("GameABCanvas", "GameAB");
     }
 }

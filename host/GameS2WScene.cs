@@ -14,7 +14,7 @@ public static class GameS2WScene
         canvas.AddComponent<Canvas>();
 
         // The first child of the Canvas: AssetLoader hands it to UIManager.
-        GameObject gameRoot = Ui.Obj("SpinToWin", canvas.transform);
+        GameObject gameRoot = Ui.Obj("GameS2W", canvas.transform);
         GameSpin game = gameRoot.AddComponent<GameSpin>();
         Transform t = gameRoot.transform;
 
@@ -87,7 +87,7 @@ public static class GameS2WScene
         // The win dialog is a scene object; GameSpin moves it under the info layer and shows it.
         game.betSlotInfoLayer = Ui.Obj("BetSlotInfoLayer", t);
         GameObject winDialog = Ui.Image("WinDialog", t).gameObject;
-        winDialog.AddComponent<Animator>();
+        winDialog.AddComponent<Animator>().events["WindialogClose"] = "DisableDia";
         WindialogSTW windialog = winDialog.AddComponent<WindialogSTW>();
         windialog.winTxt = Ui.Text("WinAmountTxt", winDialog.transform);
         game.winDialogPrefab = winDialog;
@@ -134,7 +134,7 @@ public static class GameS2WScene
     // typed stake, open only while the seat is selected.
     static GameObject BuildSeatPrefab()
     {
-        GameObject seat = ActivePrefab("SeatSlot");
+        GameObject seat = Ui.Prefab("SeatSlot");
         seat.AddComponent<Image>().sprite = Ui.Blank;
         seat.AddComponent<Button>();
         seat.AddComponent<Animator>();
@@ -146,18 +146,6 @@ public static class GameS2WScene
         button.inputField = Ui.Input("StakeInput", seat.transform);
         button.inputField.gameObject.SetActive(false);
         return seat;
-    }
-
-    // TEMP: until Ui.Prefab gives an active object hidden from Find and messages, a prefab whose
-    // copies must be active is an active object under an inactive holder.
-    static GameObject ActivePrefab(string name)
-    {
-        GameObject holder = Ui.Obj("TempPrefabs", null);
-        holder.SetActive(false);
-        GameObject prefab = Ui.Prefab(name);
-        prefab.transform.SetParent(holder.transform, false);
-        prefab.SetActive(true);
-        return prefab;
     }
 }
 

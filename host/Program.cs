@@ -188,6 +188,12 @@ public static class Host
             return target.name + " is not clickable now";
         }
 
+        // A pointer press selects what it lands on.
+        if (selectable != null && EventSystem.current != null)
+        {
+            EventSystem.current.SetSelectedGameObject(target);
+        }
+
         bool clicked = false;
         foreach (Component component in target.GetComponents<Component>())
         {

@@ -306,7 +306,7 @@ namespace UnityEngine
             return m;
         }
 
-        static void Send(Component c, string name)
+        internal static void Send(Component c, string name)
         {
             MonoBehaviour b = c as MonoBehaviour;
             if (b == null)

@@ -312,15 +312,25 @@ namespace UnityEngine
     {
         public float speed = 1f;
         internal string state;
+        // Stand-in for the animation events of the clips: playing a state named here sends the
+        // message to the object's scripts, as the clip's event would.
+        public Dictionary<string, string> events = new Dictionary<string, string>();
 
         public void Play(string stateName)
         {
             state = stateName;
+            if (events.ContainsKey(stateName))
+            {
+                foreach (Component c in gameObject.GetComponents<Component>())
+                {
+                    Engine.Send(c, events[stateName]);
+                }
+            }
         }
 
         public void CrossFade(string stateName, float normalizedTransitionDuration)
         {
-            state = stateName;
+            Play(stateName);
         }
 
         public void StopPlayback()
