@@ -20,8 +20,9 @@ public static class GameJJScene
         GameObject canvas = Ui.Obj("GameJJCanvas", null);
         canvas.AddComponent<Canvas>();
 
-        // The first child of the Canvas: AssetLoader hands it to UIManager.
-        GameObject gameObject = Ui.Obj("JeetoJoker", canvas.transform);
+        // The first child of the Canvas: AssetLoader hands it to UIManager. It bears the scene's name,
+        // which is what UIManager.UnloadGameScene is given.
+        GameObject gameObject = Ui.Obj("GameJJ", canvas.transform);
         GameJoker game = gameObject.AddComponent<GameJoker>();
         Transform t = gameObject.transform;
 
@@ -77,8 +78,6 @@ public static class GameJJScene
         game.chipVPrefab = Ui.Prefab("ChipValue");
         game.chipVPrefab.AddComponent<Image>().sprite = Ui.Blank;
         Ui.Text("ValueTxt", game.chipVPrefab.transform);
-        // A prefab asset is active, so its copies under the seats are too.
-        game.chipVPrefab.SetActive(true);
 
         // Chips: every HoverButton under Chips is a chip, the first is selected at Init; the
         // highlight follows the selected one.

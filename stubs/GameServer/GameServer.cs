@@ -146,6 +146,18 @@ namespace GameServer
             }
         }
 
+        // Sends one extension response to the user, as the game extension would.
+        public void SendToUser(string name, string cmd, ISFSObject data)
+        {
+            lock (state)
+            {
+                if (accounts.ContainsKey(name) && accounts[name].Online != null)
+                {
+                    Send(accounts[name].Online, Obj("t", "ext", "cmd", cmd, "params", data));
+                }
+            }
+        }
+
         // Closes the user's socket, as a lost connection.
         public void DropUser(string name)
         {
