@@ -39,9 +39,9 @@ public static class Game90Scene
         // The single and double tables; Game.Init fills the containers with seats named by number.
         Transform left = Ui.Obj("LeftPanel", t).transform;
         game.singleBetContainer = Ui.Obj("SingleBetContainer", left);
-        game.singleBetContainer.AddComponent<TableGrid>();
+        game.singleBetContainer.AddComponent<SeatGrid>();
         game.doubleBetContainer = Ui.Obj("DoubleBetContainer", left);
-        game.doubleBetContainer.AddComponent<TableGrid>();
+        game.doubleBetContainer.AddComponent<SeatGrid>();
         Transform doubleRows = Ui.Obj("DoubleRows", left).transform;
         Transform doubleCols = Ui.Obj("DoubleCols", left).transform;
         for (int i = 0; i < 10; i++)
@@ -72,7 +72,7 @@ public static class Game90Scene
             panel.tabButtons[j].GetComponent<Image>().sprite = j == 0 ? panel.tabEnabled : panel.tabDisabled;
 
             GameObject pan = Ui.Obj(first + "Pan", right.transform);
-            Ui.Obj("InnerFrame", pan.transform).AddComponent<TableGrid>();
+            Ui.Obj("InnerFrame", pan.transform).AddComponent<SeatGrid>();
             Transform rows = Ui.Obj("Rows", pan.transform).transform;
             Transform cols = Ui.Obj("Cols", pan.transform).transform;
             for (int i = 0; i < 10; i++)
@@ -276,56 +276,5 @@ public static class Game90Scene
         Ui.Text("DigitTxt", mark.transform);
         mark.SetActive(false);
         return mark;
-    }
-}
-
-// Stand-in for a seat table's grid layout with Unity's automatic navigation: the seats lie in rows
-// of ten in the order Game makes them, and the arrow keys move to the neighbour in the grid. Unity
-// finds these neighbours from the layout; here they are set as explicit navigation on each seat's
-// button and stake field whenever the number of seats changes, since Game makes them at run time.
-public class TableGrid : MonoBehaviour
-{
-    const int columns = 10;
-    int wired = -1;
-
-    void Update()
-    {
-        int count = transform.childCount;
-        if (count == wired)
-        {
-            return;
-        }
-        wired = count;
-
-        for (int i = 0; i < count; i++)
-        {
-            Navigation navigation = new Navigation();
-            navigation.mode = Navigation.Mode.Explicit;
-            if (i % columns > 0)
-            {
-                navigation.selectOnLeft = Seat(i - 1);
-            }
-            if (i % columns < columns - 1 && i + 1 < count)
-            {
-                navigation.selectOnRight = Seat(i + 1);
-            }
-            if (i >= columns)
-            {
-                navigation.selectOnUp = Seat(i - columns);
-            }
-            if (i + columns < count)
-            {
-                navigation.selectOnDown = Seat(i + columns);
-            }
-
-            Transform seat = transform.GetChild(i);
-            seat.GetComponent<Button>().navigation = navigation;
-            seat.GetComponent<UISetup>().inputField.navigation = navigation;
-        }
-    }
-
-    Selectable Seat(int index)
-    {
-        return transform.GetChild(index).GetComponent<Button>();
     }
 }

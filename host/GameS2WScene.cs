@@ -23,7 +23,7 @@ public static class GameS2WScene
 
         // The seats 0-9 are made from the prefab by GameSpin.Init and found as "BetContainer/<digit>".
         game.singleBetContainer = Ui.Obj("BetContainer", t);
-        game.singleBetContainer.AddComponent<SeatGrid>();
+        game.singleBetContainer.AddComponent<SeatGrid>().columns = 5;
         game.singleBetSlotPrefab = BuildSeatPrefab();
 
         // Chips: every child of Chips is a chip; the first is selected at Init.
@@ -146,49 +146,5 @@ public static class GameS2WScene
         button.inputField = Ui.Input("StakeInput", seat.transform);
         button.inputField.gameObject.SetActive(false);
         return seat;
-    }
-}
-
-// Stand-in for the seats' grid layout with Unity's automatic navigation: the seats lie in two rows,
-// 1-5 over 6-9 and 0 (the order GameSpin makes them in), and the arrow keys move to the neighbour in
-// the grid. Unity finds these neighbours from the layout; here they are set as explicit navigation
-// on each seat's button and stake field, every frame, since GameSpin makes the seats at run time.
-public class SeatGrid : MonoBehaviour
-{
-    const int columns = 5;
-
-    void Update()
-    {
-        int count = transform.childCount;
-        for (int i = 0; i < count; i++)
-        {
-            Navigation navigation = new Navigation();
-            navigation.mode = Navigation.Mode.Explicit;
-            if (i % columns > 0)
-            {
-                navigation.selectOnLeft = Seat(i - 1);
-            }
-            if (i % columns < columns - 1 && i + 1 < count)
-            {
-                navigation.selectOnRight = Seat(i + 1);
-            }
-            if (i >= columns)
-            {
-                navigation.selectOnUp = Seat(i - columns);
-            }
-            if (i + columns < count)
-            {
-                navigation.selectOnDown = Seat(i + columns);
-            }
-
-            Transform seat = transform.GetChild(i);
-            seat.GetComponent<Button>().navigation = navigation;
-            seat.GetComponent<Button_STW>().inputField.navigation = navigation;
-        }
-    }
-
-    Selectable Seat(int index)
-    {
-        return transform.GetChild(index).GetComponent<Button>();
     }
 }
