@@ -243,16 +243,7 @@ public static class Game90Scene
         Ui.Image("midWheel", wheel.transform).gameObject.AddComponent<SpinWheelnew>();
         Ui.Image("innerWheel", wheel.transform).gameObject.AddComponent<SpinWheelnew>();
 
-        wheelScript.centerWheel = Ui.Image("CenterWheel", wheel.transform).gameObject;
-        wheelScript.centerWheel.AddComponent<Animator>();
-        Ui.Image("CenterWheelSpin", wheelScript.centerWheel.transform).gameObject.AddComponent<Animator>();
-
-        wheelScript.powerSpinImg = Ui.Image("PowerSpinImg", wheel.transform);
-        wheelScript.powerSpinImg.gameObject.SetActive(false);
-        wheelScript.powerValSprite = Ui.Sprites(10);
-
-        wheelScript.coinPSPrefab = Ui.Prefab("CoinParticles");
-        wheelScript.coinPSPrefab.AddComponent<ParticleSystem>();
+        GameS2WScene.BuildCentre(wheelScript, 10);
         return wheel;
     }
 

@@ -27,7 +27,7 @@ public static class GameJJScene
         Transform t = gameObject.transform;
 
         game.wheel = BuildWheel(t);
-        game.highlight = BuildHighlight(t);
+        game.highlight = GameS2WScene.BuildHighlight<HighLightJJ>(t);
 
         // The drawn card, shown when the wheels have stopped.
         game.Result = Ui.Obj("Result", t).transform;
@@ -161,18 +161,6 @@ public static class GameJJScene
         wheelJJ.coinPSPrefab = Ui.Prefab("CoinParticles");
         wheelJJ.coinPSPrefab.AddComponent<ParticleSystem>();
         return wheel;
-    }
-
-    // The frame that lights up around the wheel when it stops, and the glow behind it on a win.
-    static GameObject BuildHighlight(Transform parent)
-    {
-        GameObject highlight = Ui.Obj("Highlight", parent);
-        HighLightJJ highLightJJ = highlight.AddComponent<HighLightJJ>();
-        highLightJJ.frame = Ui.Image("Frame", highlight.transform).gameObject;
-        highLightJJ.frame.AddComponent<Animator>();
-        highLightJJ.frameImage = Ui.Blank;
-        highLightJJ.HighLightBG = Ui.Image("HighLightBG", highlight.transform).gameObject;
-        return highlight;
     }
 
     // A card seat: the card face, the frame (second child, marked on a win) and the field for a

@@ -19,7 +19,7 @@ public static class GameS2WScene
         Transform t = gameRoot.transform;
 
         game.wheel = BuildWheel(t);
-        game.highlight = BuildHighlight(t);
+        game.highlight = BuildHighlight<HighlightSTW>(t);
 
         // The seats 0-9 are made from the prefab by GameSpin.Init and found as "BetContainer/<digit>".
         game.singleBetContainer = Ui.Obj("BetContainer", t);
@@ -105,24 +105,32 @@ public static class GameS2WScene
         GameObject inner = Ui.Image("innerWheel", wheel.transform).gameObject;
         inner.AddComponent<SpinWheelnew>();
 
-        wheelSTW.centerWheel = Ui.Image("CenterWheel", wheel.transform).gameObject;
-        wheelSTW.centerWheel.AddComponent<Animator>();
-        Ui.Image("CenterWheelSpin", wheelSTW.centerWheel.transform).gameObject.AddComponent<Animator>();
-
-        wheelSTW.powerSpinImg = Ui.Image("PowerSpinImg", wheel.transform);
-        wheelSTW.powerSpinImg.gameObject.SetActive(false);
-        wheelSTW.powerValSprite = Ui.Sprites(5);
-
-        wheelSTW.coinPSPrefab = Ui.Prefab("CoinParticles");
-        wheelSTW.coinPSPrefab.AddComponent<ParticleSystem>();
+        BuildCentre(wheelSTW, 5);
         return wheel;
     }
 
+    // The centre of a WheelSTW (or Wheel): the spinning centre art, the power spin badge and the
+    // coin burst.
+    public static void BuildCentre(WheelSTW wheelSTW, int powerSprites)
+    {
+        Transform wheel = wheelSTW.transform;
+        wheelSTW.centerWheel = Ui.Image("CenterWheel", wheel).gameObject;
+        wheelSTW.centerWheel.AddComponent<Animator>();
+        Ui.Image("CenterWheelSpin", wheelSTW.centerWheel.transform).gameObject.AddComponent<Animator>();
+
+        wheelSTW.powerSpinImg = Ui.Image("PowerSpinImg", wheel);
+        wheelSTW.powerSpinImg.gameObject.SetActive(false);
+        wheelSTW.powerValSprite = Ui.Sprites(powerSprites);
+
+        wheelSTW.coinPSPrefab = Ui.Prefab("CoinParticles");
+        wheelSTW.coinPSPrefab.AddComponent<ParticleSystem>();
+    }
+
     // The frame around the wheel that lights up on the drawn number.
-    static GameObject BuildHighlight(Transform parent)
+    public static GameObject BuildHighlight<T>(Transform parent) where T : HighlightSTW
     {
         GameObject highlight = Ui.Obj("Highlight", parent);
-        HighlightSTW highlightSTW = highlight.AddComponent<HighlightSTW>();
+        T highlightSTW = highlight.AddComponent<T>();
         highlightSTW.frame = Ui.Image("Frame", highlight.transform).gameObject;
         highlightSTW.frame.AddComponent<Animator>();
         highlightSTW.frameImage = Ui.Blank;
