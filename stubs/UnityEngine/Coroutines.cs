@@ -254,21 +254,14 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            Uri uri;
-            if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || !uri.IsLoopback)
-            {
-                failure = "Cannot connect to destination host (stand-in reaches 127.0.0.1 only)";
-                done = true;
-                return;
-            }
-            ThreadPool.QueueUserWorkItem(Fetch, uri);
+            ThreadPool.QueueUserWorkItem(Fetch, url);
         }
 
-        void Fetch(object uri)
+        void Fetch(object url)
         {
             try
             {
-                HttpResponseMessage response = client.Send(new HttpRequestMessage(HttpMethod.Get, (Uri)uri));
+                HttpResponseMessage response = client.Send(new HttpRequestMessage(HttpMethod.Get, (string)url));
                 using (StreamReader reader = new StreamReader(response.Content.ReadAsStream()))
                 {
                     body = reader.ReadToEnd();
