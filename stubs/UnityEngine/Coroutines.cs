@@ -60,18 +60,12 @@ namespace UnityEngine
         {
             get { return done; }
         }
-
-        public float progress
-        {
-            get { return done ? 1f : 0f; }
-        }
     }
 
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
-        internal string methodName;
         internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
         internal int waitFrame;
@@ -87,7 +81,7 @@ namespace UnityEngine
     {
         internal static List<Coroutine> running = new List<Coroutine>();
 
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null)
             {
@@ -102,18 +96,17 @@ namespace UnityEngine
             Coroutine c = new Coroutine();
             c.owner = owner;
             c.routine = routine;
-            c.methodName = methodName;
             c.stack.Push(routine);
             running.Add(c);
             Step(c);
             return c;
         }
 
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine, string methodName, bool all)
+        internal static void Stop(MonoBehaviour owner, IEnumerator routine, bool all)
         {
             foreach (Coroutine c in running)
             {
-                if (ReferenceEquals(c.owner, owner) && (all || (routine != null && ReferenceEquals(c.routine, routine)) || (methodName != null && c.methodName == methodName)))
+                if (ReferenceEquals(c.owner, owner) && (all || (routine != null && ReferenceEquals(c.routine, routine))))
                 {
                     c.done = true;
                 }
@@ -243,14 +236,12 @@ namespace UnityEngine
         }
     }
 
-    // A real HTTP GET, run in the background; yield it to wait until done. The stand-in only reaches
-    // loopback addresses (127.0.0.1, localhost): any other host gets an error at once.
+    // A real HTTP GET, run in the background; yield it to wait until done.
     public class WWW : CustomYieldInstruction
     {
         static readonly HttpClient client = new HttpClient();
         volatile bool done;
         string body = "";
-        string failure;
 
         public WWW(string url)
         {
@@ -266,14 +257,9 @@ namespace UnityEngine
                 {
                     body = reader.ReadToEnd();
                 }
-                if (!response.IsSuccessStatusCode)
-                {
-                    failure = (int)response.StatusCode + " " + response.ReasonPhrase;
-                }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                failure = e.Message;
             }
             done = true;
         }
@@ -286,11 +272,6 @@ namespace UnityEngine
         public string text
         {
             get { return done ? body : ""; }
-        }
-
-        public string error
-        {
-            get { return done ? failure : null; }
         }
 
         public override bool keepWaiting

@@ -22,7 +22,6 @@ namespace UnityEngine
             internal MonoBehaviour owner;
             internal string name;
             internal double due;
-            internal float rate;
             internal long seq;
         }
 
@@ -40,7 +39,7 @@ namespace UnityEngine
         }
 
         internal static int frame;
-        // The engine clock, kept in double so that sums of steps do not drift; Time.time shows it as float.
+        // The engine clock, kept in double so that sums of steps do not drift.
         internal static double clock;
         static List<GameObject> objects = new List<GameObject>();
         static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -83,7 +82,7 @@ namespace UnityEngine
             }
         }
 
-        // SceneManager.LoadScene / LoadSceneAsync(name) builds the scene with `build` at the next frame.
+        // SceneManager.LoadSceneAsync(name) builds the scene with `build` at the next frame.
         public static void RegisterScene(string name, Action build)
         {
             registered[name] = build;
@@ -343,35 +342,22 @@ namespace UnityEngine
             Debug.LogError(e.ToString());
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string name, float time, float rate)
+        internal static void AddInvoke(MonoBehaviour owner, string name, float time)
         {
             InvokeEntry e = new InvokeEntry();
             e.owner = owner;
             e.name = name;
             e.due = clock + time;
-            e.rate = rate;
             e.seq = invokeSeq++;
             invokes.Add(e);
         }
 
-        internal static void CancelInvoke(MonoBehaviour owner, string name)
+        internal static void CancelInvoke(MonoBehaviour owner)
         {
-            invokes.RemoveAll(delegate(InvokeEntry e) { return ReferenceEquals(e.owner, owner) && (name == null || e.name == name); });
+            invokes.RemoveAll(delegate(InvokeEntry e) { return ReferenceEquals(e.owner, owner); });
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string name)
-        {
-            foreach (InvokeEntry e in invokes)
-            {
-                if (ReferenceEquals(e.owner, owner) && (name == null || e.name == name))
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        // Due Invokes in order of due time, each at most once a frame; Invokes of destroyed components are dropped.
+        // Due Invokes in order of due time; Invokes of destroyed components are dropped.
         static void RunInvokes()
         {
             List<InvokeEntry> due = new List<InvokeEntry>();
@@ -389,18 +375,10 @@ namespace UnityEngine
                 {
                     continue;
                 }
+                invokes.Remove(e);
                 if (e.owner.destroyed)
                 {
-                    invokes.Remove(e);
                     continue;
-                }
-                if (e.rate > 0f)
-                {
-                    e.due += e.rate;
-                }
-                else
-                {
-                    invokes.Remove(e);
                 }
                 MethodInfo m = FindMessage(e.owner.GetType(), e.name);
                 if (m == null)

@@ -14,11 +14,6 @@ namespace UnityEngine
             this.y = y;
         }
 
-        public static Vector2 zero
-        {
-            get { return new Vector2(0f, 0f); }
-        }
-
         public static implicit operator Vector2(Vector3 v)
         {
             return new Vector2(v.x, v.y);
@@ -50,11 +45,6 @@ namespace UnityEngine
             this.z = z;
         }
 
-        public static Vector3 zero
-        {
-            get { return new Vector3(0f, 0f, 0f); }
-        }
-
         public static Vector3 one
         {
             get { return new Vector3(1f, 1f, 1f); }
@@ -80,11 +70,6 @@ namespace UnityEngine
     {
         Vector3 euler;
 
-        public static Quaternion identity
-        {
-            get { return new Quaternion(); }
-        }
-
         public static Quaternion Euler(float x, float y, float z)
         {
             Quaternion q = new Quaternion();
@@ -100,7 +85,6 @@ namespace UnityEngine
         public Vector3 eulerAngles
         {
             get { return euler; }
-            set { this = Euler(value); }
         }
 
         public static Quaternion operator *(Quaternion a, Quaternion b)
@@ -148,16 +132,6 @@ namespace UnityEngine
             get { return new Color(0f, 1f, 0f, 1f); }
         }
 
-        public static Color yellow
-        {
-            get { return new Color(1f, 0.92156863f, 0.015686275f, 1f); }
-        }
-
-        public static Color clear
-        {
-            get { return new Color(0f, 0f, 0f, 0f); }
-        }
-
         public static implicit operator Color(Color32 c)
         {
             return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
@@ -187,36 +161,6 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public static float Abs(float f)
-        {
-            return Math.Abs(f);
-        }
-
-        public static int Abs(int value)
-        {
-            return Math.Abs(value);
-        }
-
-        public static float Max(float a, float b)
-        {
-            return a > b ? a : b;
-        }
-
-        public static int Max(int a, int b)
-        {
-            return a > b ? a : b;
-        }
-
-        public static float Min(float a, float b)
-        {
-            return a < b ? a : b;
-        }
-
-        public static int Min(int a, int b)
-        {
-            return a < b ? a : b;
-        }
-
         public static float Floor(float f)
         {
             return (float)Math.Floor(f);
@@ -227,19 +171,9 @@ namespace UnityEngine
             return (int)Math.Ceiling(f);
         }
 
-        public static int RoundToInt(float f)
-        {
-            return (int)Math.Round(f, MidpointRounding.ToEven);
-        }
-
         public static float Clamp01(float value)
         {
             return Clamp(value, 0f, 1f);
-        }
-
-        public static float Lerp(float a, float b, float t)
-        {
-            return a + (b - a) * Clamp01(t);
         }
 
         public static float Clamp(float value, float min, float max)
@@ -265,11 +199,6 @@ namespace UnityEngine
         public static int Range(int minInclusive, int maxExclusive)
         {
             return maxExclusive <= minInclusive ? minInclusive : random.Next(minInclusive, maxExclusive);
-        }
-
-        public static float Range(float minInclusive, float maxInclusive)
-        {
-            return minInclusive + (float)random.NextDouble() * (maxInclusive - minInclusive);
         }
     }
 }

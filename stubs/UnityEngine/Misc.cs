@@ -39,17 +39,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float time
-        {
-            get { return (float)Engine.clock; }
-        }
-
         public static float deltaTime { get; internal set; }
-
-        public static float unscaledTime
-        {
-            get { return time; }
-        }
     }
 
     public enum KeyCode
@@ -205,17 +195,6 @@ namespace UnityEngine
             Save();
         }
 
-        public static int GetInt(string key, int defaultValue = 0)
-        {
-            int value;
-            return int.TryParse(GetString(key, ""), out value) ? value : defaultValue;
-        }
-
-        public static void SetInt(string key, int value)
-        {
-            SetString(key, value.ToString());
-        }
-
         public static void DeleteKey(string key)
         {
             if (Prefs().Remove(key))
@@ -283,26 +262,13 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public float volume = 1f;
         public bool mute;
-        bool playing;
-
-        public bool isPlaying
-        {
-            get { return playing; }
-        }
 
         public void Play()
         {
-            playing = true;
         }
 
         public void Stop()
-        {
-            playing = false;
-        }
-
-        public void PlayOneShot(AudioClip clip)
         {
         }
     }
@@ -336,14 +302,6 @@ namespace UnityEngine
         public void StopPlayback()
         {
         }
-
-        public void SetTrigger(string name)
-        {
-        }
-
-        public void SetBool(string name, bool value)
-        {
-        }
     }
 
     public class ParticleSystem : Component
@@ -355,12 +313,5 @@ namespace UnityEngine
 
     public class Canvas : Behaviour
     {
-    }
-
-    public class CanvasGroup : Behaviour
-    {
-        public float alpha = 1f;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 }

@@ -1,5 +1,4 @@
 // Part of the stand-in for the Unity engine: Component, Behaviour and MonoBehaviour (messages, Invoke, coroutines).
-using System;
 using System.Collections;
 
 namespace UnityEngine
@@ -40,21 +39,6 @@ namespace UnityEngine
             return go.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return go.GetComponent(type);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return go.GetComponents<T>();
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            return go.GetComponentInChildren<T>();
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             return go.GetComponentsInChildren<T>(includeInactive);
@@ -89,75 +73,35 @@ namespace UnityEngine
     {
         public void Invoke(string methodName, float time)
         {
-            Engine.AddInvoke(this, methodName, time, -1f);
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Engine.AddInvoke(this, methodName, time, repeatRate);
+            Engine.AddInvoke(this, methodName, time);
         }
 
         public void CancelInvoke()
         {
-            Engine.CancelInvoke(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Engine.CancelInvoke(this, methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Engine.IsInvoking(this, methodName);
+            Engine.CancelInvoke(this);
         }
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            return Coroutines.Start(this, routine, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName)
-        {
-            IEnumerator routine = null;
-            System.Reflection.MethodInfo m = Engine.FindMessage(GetType(), methodName);
-            if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
-            {
-                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-                return null;
-            }
-            try
-            {
-                routine = (IEnumerator)m.Invoke(this, null);
-            }
-            catch (System.Reflection.TargetInvocationException e)
-            {
-                Engine.LogException(e.InnerException);
-                return null;
-            }
-            return Coroutines.Start(this, routine, methodName);
+            return Coroutines.Start(this, routine);
         }
 
         public void StopCoroutine(IEnumerator routine)
         {
             if (routine != null)
             {
-                Coroutines.Stop(this, routine, null, false);
+                Coroutines.Stop(this, routine, false);
             }
         }
 
-        // Stops only coroutines started with StartCoroutine(string), as in Unity.
+        // Stops only coroutines started with StartCoroutine(string), as in Unity; the stand-in has no such start, so it stops none.
         public void StopCoroutine(string methodName)
         {
-            if (methodName != null)
-            {
-                Coroutines.Stop(this, null, methodName, false);
-            }
         }
 
         public void StopAllCoroutines()
         {
-            Coroutines.Stop(this, null, null, true);
+            Coroutines.Stop(this, null, true);
         }
     }
 }

@@ -13,19 +13,9 @@ namespace UnityEngine.SceneManagement
     {
         internal SceneData data;
 
-        public string name
-        {
-            get { return data == null ? null : data.name; }
-        }
-
         public bool isLoaded
         {
             get { return data != null && data.loaded; }
-        }
-
-        public bool IsValid()
-        {
-            return data != null;
         }
 
         public GameObject[] GetRootGameObjects()
@@ -67,11 +57,6 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {
             return Engine.Load(sceneName, mode == LoadSceneMode.Single);
-        }
-
-        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            Engine.Load(sceneName, mode == LoadSceneMode.Single);
         }
 
         public static AsyncOperation UnloadSceneAsync(Scene scene)

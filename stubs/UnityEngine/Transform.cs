@@ -10,7 +10,7 @@ namespace UnityEngine
         internal List<Transform> children = new List<Transform>();
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
-        public Quaternion localRotation = Quaternion.identity;
+        public Quaternion localRotation;
 
         internal Transform()
         {
@@ -117,11 +117,6 @@ namespace UnityEngine
             SetSiblingIndex(0);
         }
 
-        public int GetSiblingIndex()
-        {
-            return (object)parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
-        }
-
         public void SetSiblingIndex(int index)
         {
             if ((object)parentTransform == null)
@@ -149,12 +144,6 @@ namespace UnityEngine
         {
             get { return localRotation.eulerAngles; }
             set { localRotation = Quaternion.Euler(value); }
-        }
-
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
         }
     }
 

@@ -17,7 +17,6 @@ namespace UnityEngine.UI
     {
         public string text = "";
         public TextAnchor alignment;
-        public int fontSize = 14;
     }
 
     public class Image : MaskableGraphic
@@ -165,28 +164,13 @@ namespace UnityEngine.UI
             Custom
         }
 
-        public class SubmitEvent : UnityEvent<string>
-        {
-        }
-
-        public class OnChangeEvent : UnityEvent<string>
-        {
-        }
-
         // Setting text fires nothing (stand-in).
         public string text = "";
-        public int characterLimit;
         public ContentType contentType;
-        public SubmitEvent onEndEdit = new SubmitEvent();
-        public OnChangeEvent onValueChanged = new OnChangeEvent();
 
         public void ActivateInputField()
         {
             Select();
-        }
-
-        public void DeactivateInputField()
-        {
         }
 
         public virtual void OnPointerClick(PointerEventData eventData)
