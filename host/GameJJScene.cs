@@ -172,9 +172,9 @@ public static class GameJJScene
         Ui.Image("Card", button.transform);
         seat.frame = Ui.Image("Frame", button.transform);
         seat.frame.gameObject.AddComponent<SpriteChangeJJ>();
-        seat.valueInput = Ui.Input("StakeInput", button.transform);
-        seat.valueInput.contentType = InputField.ContentType.IntegerNumber;
-        seat.valueInput.gameObject.SetActive(false);
+        seat.inputField = Ui.Input("StakeInput", button.transform);
+        seat.inputField.contentType = InputField.ContentType.IntegerNumber;
+        seat.inputField.gameObject.SetActive(false);
         return seat;
     }
 
@@ -219,7 +219,7 @@ public static class GameJJScene
                 navigation.selectOnUp = suit > 0 ? seats[value, suit - 1].GetComponent<Button>() : null;
                 navigation.selectOnDown = suit < suits - 1 ? seats[value, suit + 1].GetComponent<Button>() : null;
                 seats[value, suit].GetComponent<Button>().navigation = navigation;
-                seats[value, suit].valueInput.navigation = navigation;
+                seats[value, suit].inputField.navigation = navigation;
             }
         }
     }

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,9 +11,8 @@ using UnityEngine.EventSystems;
 /// seat in Init. The seat's input field opens when the seat is selected from the keyboard and
 /// places a typed stake with Enter.
 /// </summary>
-public class ButtonJJ : MonoBehaviour, IPointerClickHandler
+public class ButtonJJ : BetSeat
 {
-    public InputField valueInput;
     public Image frame;
 
     [HideInInspector]
@@ -29,30 +29,20 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
     [HideInInspector]
     public bool lastbetGroup;
 
-    /// <summary>
-    /// Every chip added to the seat, in order; together they make the stake.
-    /// </summary>
-    private List<int> chipValueHistory = new List<int>();
-
-    /// <summary>
-    /// The stake shown on the seat; the row and column buttons add these up.
-    /// </summary>
-    public int betValue { get; private set; }
-
-    /// <summary>
-    /// GameJoker finds seats by name, so the seat is the name.
-    /// </summary>
-    public string seat
+    protected override IList betButtons
     {
         get
         {
-            return gameObject.name;
+            return GameJoker.betButtons;
         }
     }
 
-    void Awake()
+    protected override Image ButtonBlocker
     {
-        GameJoker.betButtons.Add(this);
+        get
+        {
+            return Game().ButtonBlocker;
+        }
     }
 
     void Start()
@@ -60,12 +50,12 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
         GetComponent<Button>().onClick.AddListener(PlaceChip);
     }
 
-    void Update()
+    protected override void Update()
     {
         // A typed stake is placed with Enter while this seat's field is selected.
         if (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter))
         {
-            if (EventSystem.current.currentSelectedGameObject == valueInput.gameObject)
+            if (EventSystem.current.currentSelectedGameObject == inputField.gameObject)
             {
                 PlaceTypedBet();
             }
@@ -77,42 +67,62 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
         return UIManager.Instance.game.GetComponent<GameJoker>();
     }
 
-    void PlaceChip()
+    protected override void SendBetRequest(string seat)
     {
-        AudioManager.Instance.PlayMusic(Music.CHIPS);
         GameJoker game = Game();
         game.SendBetRequest(seat, game.OnError);
+    }
+
+    protected override void SendBetRequest(string seat, int amount)
+    {
+        GameJoker game = Game();
+        game.SendBetRequest(seat, amount, game.OnError);
+    }
+
+    protected override void SendClearSingleBetRequest(int lastBet, string seat)
+    {
+        Game().SendClearSingleBetRequest(lastBet, seat);
+    }
+
+    protected override void EnablePlayButton(ButtonType buttonType, bool enable)
+    {
+        Game().EnablePlayButton(buttonType, enable);
+    }
+
+    protected override void DisableInputFields()
+    {
+        Game().DisableInputFields();
+    }
+
+    /// <summary>
+    /// A click only places the chip; the seat is selected from the keyboard.
+    /// </summary>
+    protected override void PlaceChip()
+    {
+        AudioManager.Instance.PlayMusic(Music.CHIPS);
+        SendBetRequest(seat);
     }
 
     /// <summary>
     /// The typed amount replaces the stake. Text that is not a number, or a refused bet, leaves
     /// the stake as it was.
     /// </summary>
-    void PlaceTypedBet()
+    protected override void PlaceTypedBet()
     {
         int amount;
-        if (int.TryParse(valueInput.text, out amount) && amount != betValue)
+        if (int.TryParse(inputField.text, out amount) && amount != betValue)
         {
-            GameJoker game = Game();
-            game.SendBetRequest(seat, amount, game.OnError);
+            SendBetRequest(seat, amount);
         }
 
-        valueInput.text = betValue > 0 ? betValue.ToString() : string.Empty;
-    }
-
-    public void OnPointerClick(PointerEventData eventData)
-    {
-        if (eventData.button == PointerEventData.InputButton.Right)
-        {
-            UndoChip();
-        }
+        inputField.text = betValue > 0 ? betValue.ToString() : string.Empty;
     }
 
     /// <summary>
     /// Gives the last chip back; GameJoker answers with OnUndo and the stake left on the seat. The
     /// row and column totals are redrawn, as they count this card.
     /// </summary>
-    void UndoChip()
+    protected override void UndoChip()
     {
         if (chipValueHistory.Count > 0)
         {
@@ -124,48 +134,16 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
     }
 
     /// <summary>
-    /// chip is the seat's whole stake. A higher stake adds the difference as one chip; a lower one
-    /// (repeat, a typed amount) starts the chips again from it. Every caller passes flag false.
-    /// </summary>
-    public void valueUpdates(int chip, bool flag)
-    {
-        if (chip > betValue)
-        {
-            chipValueHistory.Add(chip - betValue);
-        }
-        else if (chip < betValue)
-        {
-            chipValueHistory.Clear();
-            if (chip > 0)
-            {
-                chipValueHistory.Add(chip);
-            }
-        }
-
-        betValue = chip;
-        ShowValue();
-
-        // A stake on the table is what Clear and Double act on.
-        if (chip > 0)
-        {
-            GameJoker game = Game();
-            game.EnablePlayButton(ButtonType.CLEAR, true);
-            game.EnablePlayButton(ButtonType.DOUBLE, true);
-        }
-    }
-
-    /// <summary>
     /// chip is the stake left after a chip was taken back.
     /// </summary>
-    public void OnUndo(int chip)
+    public override void OnUndo(int chip)
     {
         if (chipValueHistory.Count > 0)
         {
             chipValueHistory.RemoveAt(chipValueHistory.Count - 1);
         }
 
-        betValue = chip;
-        ShowValue();
+        ShowValue(chip);
     }
 
     /// <summary>
@@ -177,8 +155,7 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
         parentName.Clear();
         groupBetCount = 0;
         lastbetGroup = false;
-        betValue = 0;
-        ShowValue();
+        ShowValue(0);
     }
 
     /// <summary>
@@ -195,24 +172,24 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
     /// <summary>
     /// Selects this seat from the keyboard and opens its field, holding the stake, for a typed one.
     /// </summary>
-    public void numberSelection()
+    public override void numberSelection()
     {
-        Game().DisableInputFields();
-        valueInput.gameObject.SetActive(true);
-        valueInput.text = betValue > 0 ? betValue.ToString() : string.Empty;
-        valueInput.Select();
-        valueInput.ActivateInputField();
+        DisableInputFields();
+        inputField.gameObject.SetActive(true);
+        inputField.text = betValue > 0 ? betValue.ToString() : string.Empty;
+        inputField.Select();
+        inputField.ActivateInputField();
     }
 
     /// <summary>
     /// Closes the field; an amount typed but not placed is dropped.
     /// </summary>
-    public void DisableInputField()
+    public override void DisableInputField()
     {
-        valueInput.gameObject.SetActive(false);
+        inputField.gameObject.SetActive(false);
     }
 
-    void ShowValue()
+    protected override void ShowValue()
     {
         GameJoker game = Game();
         Text chipText = valueChipG.transform.GetChild(0).GetComponent<Text>();
@@ -228,10 +205,5 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
             chipText.text = "Play";
             frame.sprite = game.normalSprite;
         }
-    }
-
-    void OnDestroy()
-    {
-        GameJoker.betButtons.Remove(this);
     }
 }

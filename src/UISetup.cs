@@ -1,7 +1,6 @@
-using System.Collections.Generic;
+using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.EventSystems;
 using Aptitude;
 
 /// <summary>
@@ -10,55 +9,42 @@ using Aptitude;
 /// Game.SendBetRequest and selects the seat; a right click takes the last chip back. While selected,
 /// its input field takes a typed stake (placed with Enter) and the info boxes show the seat's play.
 /// </summary>
-public class UISetup : MonoBehaviour, IPointerClickHandler
+public class UISetup : BetSeat
 {
     public bool redBtn;
 
     public Text chipTxt;
-    public InputField inputField;
 
-    /// <summary>
-    /// The seat's stake as last shown.
-    /// </summary>
-    private int betValue;
-
-    /// <summary>
-    /// Every chip added to the seat, in order; together they make the stake.
-    /// </summary>
-    private List<int> chipValueHistory = new List<int>();
-
-    /// <summary>
-    /// The name is set by Game after Instantiate, so the seat is read from it when needed.
-    /// </summary>
-    public string seat
+    protected override IList betButtons
     {
         get
         {
-            return gameObject.name;
+            return Game.betButtons;
+        }
+    }
+
+    protected override Image ButtonBlocker
+    {
+        get
+        {
+            return CurrentGame().ButtonBlocker;
         }
     }
 
     /// <summary>
     /// Runs at Instantiate, also for the seats Game puts in the triple tabs that are hidden.
     /// </summary>
-    void Awake()
+    protected override void Awake()
     {
-        Game.betButtons.Add(this);
+        base.Awake();
         GetComponent<Button>().onClick.AddListener(PlaceChip);
     }
 
-    void Update()
+    protected override void Update()
     {
         if (inputField.gameObject.activeSelf)
         {
-            // A typed stake is placed with Enter while this seat's field is selected.
-            if (EventSystem.current.currentSelectedGameObject == inputField.gameObject)
-            {
-                if (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter))
-                {
-                    PlaceTypedBet();
-                }
-            }
+            base.Update();
             // The info boxes follow the play while the seat is selected.
             ShowInfo();
         }
@@ -69,101 +55,31 @@ public class UISetup : MonoBehaviour, IPointerClickHandler
         return UIManager.Instance.game.GetComponent<Game>();
     }
 
-    void PlaceChip()
+    protected override void SendBetRequest(string seat)
     {
-        AudioManager.Instance.PlayMusic(Music.CHIPS);
         Game game = CurrentGame();
         game.SendBetRequest(seat, game.OnError);
-        numberSelection();
     }
 
-    /// <summary>
-    /// The typed amount replaces the stake; text that is not a positive number is dropped.
-    /// </summary>
-    void PlaceTypedBet()
-    {
-        int amount;
-        if (int.TryParse(inputField.text, out amount) && amount > 0)
-        {
-            AudioManager.Instance.PlayMusic(Music.CHIPS);
-            Game game = CurrentGame();
-            game.SendBetRequest(seat, amount, game.OnError);
-        }
-        inputField.text = string.Empty;
-    }
-
-    public void OnPointerClick(PointerEventData eventData)
-    {
-        if (eventData.button == PointerEventData.InputButton.Right)
-        {
-            UndoChip();
-        }
-    }
-
-    /// <summary>
-    /// Gives the last chip back; Game answers with OnUndo and the stake left on the seat. The button
-    /// blocker covers the table while no bets are taken.
-    /// </summary>
-    void UndoChip()
+    protected override void SendBetRequest(string seat, int amount)
     {
         Game game = CurrentGame();
-        if (betValue > 0 && !game.ButtonBlocker.gameObject.activeSelf)
-        {
-            AudioManager.Instance.PlayMusic(Music.UNDO);
-            int lastBet = betValue;
-            if (chipValueHistory.Count > 0)
-            {
-                lastBet = chipValueHistory[chipValueHistory.Count - 1];
-            }
-            game.SendClearSingleBetRequest(lastBet, seat);
-        }
+        game.SendBetRequest(seat, amount, game.OnError);
     }
 
-    /// <summary>
-    /// chip is the seat's whole stake. A higher stake adds the difference as one chip; a lower one
-    /// (repeat, random, a typed amount) starts the chips again from it. Every caller passes flag false.
-    /// </summary>
-    public void valueUpdates(int chip, bool flag)
+    protected override void SendClearSingleBetRequest(int lastBet, string seat)
     {
-        if (chip > betValue)
-        {
-            chipValueHistory.Add(chip - betValue);
-        }
-        else if (chip < betValue)
-        {
-            chipValueHistory.Clear();
-            if (chip > 0)
-            {
-                chipValueHistory.Add(chip);
-            }
-        }
-
-        ShowValue(chip);
-
-        // A stake on the table is what Clear and Double act on.
-        if (chip > 0)
-        {
-            Game game = CurrentGame();
-            game.EnablePlayButton(ButtonType.CLEAR, true);
-            game.EnablePlayButton(ButtonType.DOUBLE, true);
-        }
+        CurrentGame().SendClearSingleBetRequest(lastBet, seat);
     }
 
-    /// <summary>
-    /// chip is the stake left after the last chip was taken back.
-    /// </summary>
-    public void OnUndo(int chip)
+    protected override void EnablePlayButton(ButtonType buttonType, bool enable)
     {
-        if (chipValueHistory.Count > 0)
-        {
-            chipValueHistory.RemoveAt(chipValueHistory.Count - 1);
-        }
-        if (chip <= 0)
-        {
-            chipValueHistory.Clear();
-        }
+        CurrentGame().EnablePlayButton(buttonType, enable);
+    }
 
-        ShowValue(chip);
+    protected override void DisableInputFields()
+    {
+        CurrentGame().DisableInputFields();
     }
 
     /// <summary>
@@ -186,14 +102,9 @@ public class UISetup : MonoBehaviour, IPointerClickHandler
     /// <summary>
     /// Selects this seat for the keys: its field opens for a typed stake and the info boxes show it.
     /// </summary>
-    public void numberSelection()
+    public override void numberSelection()
     {
-        CurrentGame().DisableInputFields();
-
-        inputField.gameObject.SetActive(true);
-        inputField.text = string.Empty;
-        inputField.Select();
-        inputField.ActivateInputField();
+        base.numberSelection();
         transform.GetChild(0).GetComponent<Outline>().enabled = true;
         ShowInfo();
     }
@@ -201,21 +112,19 @@ public class UISetup : MonoBehaviour, IPointerClickHandler
     /// <summary>
     /// Closes the field; an amount typed but not placed is dropped.
     /// </summary>
-    public void DisableInputField()
+    public override void DisableInputField()
     {
         if (inputField.gameObject.activeSelf)
         {
-            inputField.text = string.Empty;
-            inputField.gameObject.SetActive(false);
+            base.DisableInputField();
             transform.GetChild(0).GetComponent<Outline>().enabled = false;
             HideInfo();
         }
     }
 
-    void ShowValue(int chip)
+    protected override void ShowValue()
     {
-        betValue = chip;
-        chipTxt.text = chip > 0 ? chip.ToString() : string.Empty;
+        chipTxt.text = betValue > 0 ? betValue.ToString() : string.Empty;
         ShowColour();
         GroupBtnScript.RefreshInfoUI();
     }
@@ -287,10 +196,5 @@ public class UISetup : MonoBehaviour, IPointerClickHandler
                 box.SetActive(false);
             }
         }
-    }
-
-    void OnDestroy()
-    {
-        Game.betButtons.Remove(this);
     }
 }
