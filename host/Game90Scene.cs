@@ -94,14 +94,7 @@ public static class Game90Scene
 
         // Chips: every child of Chips is a chip; the first is selected at Init.
         Transform chips = Ui.Obj("Chips", t).transform;
-        game.selectedChip = new GameObject[chipValues.Length];
-        for (int i = 0; i < chipValues.Length; i++)
-        {
-            Button chip = Ui.Button("Chip" + chipValues[i], chips, null);
-            chip.gameObject.AddComponent<HoverButton>().chips = chipValues[i];
-            Ui.Text("Value", chip.transform).text = chipValues[i].ToString();
-            game.selectedChip[i] = chip.gameObject;
-        }
+        game.selectedChip = Ui.Chips(chipValues, chips);
 
         // Game.Init adds the listeners of these buttons.
         game.clearBtn = Ui.Button("ClearBtn", t, null);

@@ -83,15 +83,7 @@ public static class GameJJScene
         // highlight follows the selected one.
         Transform chips = Ui.Obj("Chips", t).transform;
         game.chipHighlight = Ui.Image("ChipHighlight", chips).transform;
-        game.selectedChip = new GameObject[chipValues.Length];
-        for (int i = 0; i < chipValues.Length; i++)
-        {
-            Button chip = Ui.Button("Chip" + chipValues[i], chips, null);
-            chip.gameObject.AddComponent<HoverButton>().chips = chipValues[i];
-            chip.transform.localPosition = new Vector3(60f * i, 0f, 0f);
-            Ui.Text("Value", chip.transform).text = chipValues[i].ToString();
-            game.selectedChip[i] = chip.gameObject;
-        }
+        game.selectedChip = Ui.Chips(chipValues, chips);
 
         // GameJoker.Init adds the listeners of these buttons.
         game.clearBtn = Ui.Button("ClearBtn", t, null);

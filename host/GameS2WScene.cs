@@ -28,13 +28,7 @@ public static class GameS2WScene
 
         // Chips: every child of Chips is a chip; the first is selected at Init.
         Transform chips = Ui.Obj("Chips", t).transform;
-        game.selectedChip = new GameObject[chipValues.Length];
-        for (int i = 0; i < chipValues.Length; i++)
-        {
-            Button chip = Ui.Button("Chip" + chipValues[i], chips, null);
-            chip.gameObject.AddComponent<HoverButton>().chips = chipValues[i];
-            game.selectedChip[i] = chip.gameObject;
-        }
+        game.selectedChip = Ui.Chips(chipValues, chips);
         game.chipHighLight = Ui.Image("ChipHighlight", t).gameObject;
 
         // GameSpin.Init adds the listeners of these buttons.

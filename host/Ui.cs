@@ -52,6 +52,21 @@ public static class Ui
         return image.gameObject.AddComponent<InputField>();
     }
 
+    // The chips of a game under `parent`, one HoverButton each, side by side; the game's selectedChip.
+    public static GameObject[] Chips(int[] values, Transform parent)
+    {
+        GameObject[] chips = new GameObject[values.Length];
+        for (int i = 0; i < values.Length; i++)
+        {
+            Button chip = Button("Chip" + values[i], parent, null);
+            chip.gameObject.AddComponent<HoverButton>().chips = values[i];
+            chip.transform.localPosition = new Vector3(60f * i, 0f, 0f);
+            Text("Value", chip.transform).text = values[i].ToString();
+            chips[i] = chip.gameObject;
+        }
+        return chips;
+    }
+
     public static Sprite[] Sprites(int count)
     {
         Sprite[] sprites = new Sprite[count];
