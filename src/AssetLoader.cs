@@ -29,6 +29,20 @@ public class AssetLoader : MonoBehaviour
     {
         Debug.Log("Loading " + bundleName + ": " + sceneName);
 
+        // A copy left loaded by a teardown that did not unload it goes first, so the scene found
+        // below is the new one.
+        Scene oldScene = SceneManager.GetSceneByName(sceneName);
+
+        if (oldScene.isLoaded)
+        {
+            AsyncOperation unload = SceneManager.UnloadSceneAsync(oldScene);
+
+            while (!unload.isDone)
+            {
+                yield return null;
+            }
+        }
+
         AsyncOperation load = SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive);
 
         while (!load.isDone)

@@ -183,7 +183,7 @@ public class JobTests : ClientTest
     [InlineData("lag")]
     public void ServerEvents_TearGameDownToRetryPanel(string cause)
     {
-        Start(new ServerSettings { RoundSeconds = 60, PongDelayMs = cause == "lag" ? 6500 : 0 });
+        Start(new ServerSettings { RoundSeconds = 60, PongDelayMs = cause == "lag" ? 5500 : 0 });
         Play("TC1Tile", "Game90");
         Do("click SingleBetContainer/3");
         if (cause == "stop")
@@ -205,6 +205,14 @@ public class JobTests : ClientTest
 
         Do("click RetryBtn");
         Until(delegate { return !Active("RetryConPanel") && Clickable("LoginBtn"); }, 5, "login form after retry");
+
+        // The game opens again on a new copy of its scene and takes bets.
+        GameObject old = Host.Find("Game90");
+        server.settings.PongDelayMs = 0;
+        Play("TC1Tile", "Game90");
+        Until(delegate { return old == null && Active("Game90/RoomIdTxt") && Text("Game90/RoomIdTxt") != ""; }, 5, "Game90 opened again");
+        Do("click SingleBetContainer/3");
+        Assert.Equal("5", Text("SingleBetContainer/3/ChipTxt"));
     }
 
     [Fact]

@@ -154,7 +154,7 @@ namespace Aptitude
         {
             if(UIManager.Instance.gameTime > 0 && !lagProcessed)
             {
-                float msToSec = lagValue / 1000;
+                float msToSec = lagValue / 1000f;
 
                 if (msToSec > 5.0f)
                 {
