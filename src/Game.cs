@@ -905,6 +905,11 @@ public class Game : MonoBehaviour, GameCentre
 
     public void EnableWinLabel(bool enable)
     {
+        if (!enable)
+        {
+            winTxt.text = string.Empty;
+        }
+
         this.winTxt.gameObject.SetActive(enable);
     }
 
@@ -1327,7 +1332,7 @@ public class Game : MonoBehaviour, GameCentre
             prevChipsRequired += pair.Value;
         }
 
-        if (prevChipsRequired > GameController.Instance.balance)
+        if (prevChipsRequired > GameController.Instance.balance + chipsRequired)
             throw new NotEnoughCoinsException();
     }
 
@@ -1368,7 +1373,7 @@ public class Game : MonoBehaviour, GameCentre
         {
             try
             {
-                ValidateSingleBet(currentBet, seat);
+                ValidateSingleBet(currentBet - (seatBetDict.ContainsKey(seat) ? seatBetDict[seat] : 0), seat);
 
                 if ( seatBetDict.ContainsKey(seat) )
                 {
@@ -1870,14 +1875,14 @@ public class Game : MonoBehaviour, GameCentre
         {
             yield return null;
         }
+        // Reset any highlights
+        ResetHighlight();
+        StartWheelRotation(lucky, winAmount, singleWin, doubleWin, tripleWin);
+
         if (hasWin)
         {
             UpdateWonChips("WIN: " + winAmount.ToString());
         }
-
-        // Reset any highlights
-        ResetHighlight();
-        StartWheelRotation(lucky, winAmount, singleWin, doubleWin, tripleWin);
     }
 
 
@@ -1958,7 +1963,7 @@ public class Game : MonoBehaviour, GameCentre
         {
             onError(e);
         }
-        if (chipsRequired <= GameController.Instance.balance + prevBetOnSlots)
+        if (betArray.Count == chip)
         {
             return RandomBet.FULL;
         }

@@ -529,6 +529,11 @@ public class GameJoker : MonoBehaviour , GameCentre
 
     public void EnableWinLabel(bool enable)
     {
+        if (!enable)
+        {
+            winTxt.text = string.Empty;
+        }
+
         this.winTxt.gameObject.SetActive(enable);
     }
 
@@ -955,7 +960,7 @@ public class GameJoker : MonoBehaviour , GameCentre
             chipReq += entry.Value;
         }
 
-        if (chipReq > GameController.Instance.balance)
+        if (chipReq > GameController.Instance.balance + prevTotalBet)
         {
             throw new NotEnoughCoinsException();
         }
@@ -978,7 +983,7 @@ public class GameJoker : MonoBehaviour , GameCentre
 
                 inPlay += currentBet;
                 GameController.Instance.balance -= currentBet;
-                UIManager.Instance.UpdateBalance(GameController.Instance.balance);
+                UpdateBalance(GameController.Instance.balance);
                 UpdateInPlayChips(inPlay);
                 int seatBetChip = 0;
                 if (seatBetDict.ContainsKey(seat))
@@ -1011,7 +1016,7 @@ public class GameJoker : MonoBehaviour , GameCentre
         {
             try
             {
-                ValidateSingleBet(currentBet, seat);
+                ValidateSingleBet(currentBet - (seatBetDict.ContainsKey(seat) ? seatBetDict[seat] : 0), seat);
 
                 if (seatBetDict.ContainsKey(seat))
                 {
@@ -1096,7 +1101,7 @@ public class GameJoker : MonoBehaviour , GameCentre
                 inPlay += netBet;
                 // Update balance.
 
-                UIManager.Instance.UpdateBalance(GameController.Instance.balance);
+                UpdateBalance(GameController.Instance.balance);
                 UpdateInPlayChips(inPlay);
                 UpdateTotalBalanceGroup();
             }
@@ -1178,7 +1183,7 @@ public class GameJoker : MonoBehaviour , GameCentre
             this.inPlay = 0;
               
             UpdateInPlayChips(inPlay);
-            UIManager.Instance.UpdateBalance(GameController.Instance.balance);
+            UpdateBalance(GameController.Instance.balance);
             ClearGroupButtonValue();
             Clear();
         }
@@ -1198,7 +1203,7 @@ public class GameJoker : MonoBehaviour , GameCentre
                 ValidateSingleBet(curChip, seat, true);
                 inPlay += curChip;
                 GameController.Instance.balance -= curChip;
-                UIManager.Instance.UpdateBalance(GameController.Instance.balance);
+                UpdateBalance(GameController.Instance.balance);
                 UpdateInPlayChips(inPlay);
                 int netBetChips = 0;
                 if (groupBetDict.ContainsKey(seat))
@@ -1322,7 +1327,7 @@ public class GameJoker : MonoBehaviour , GameCentre
 
             GameController.Instance.balance -= randBetChips;
             inPlay += randBetChips;
-            UIManager.Instance.UpdateBalance(GameController.Instance.balance);
+            UpdateBalance(GameController.Instance.balance);
             UpdateInPlayChips(inPlay);
             if (limitExceed)
                 UpdateStatusMsg(Constants.MAX_LIMIT_REACHED);
@@ -1403,7 +1408,7 @@ public class GameJoker : MonoBehaviour , GameCentre
                 GameController.Instance.balance -= betChips;
                 inPlay += betChips;
                
-                UIManager.Instance.UpdateBalance(GameController.Instance.balance);
+                UpdateBalance(GameController.Instance.balance);
                 UpdateInPlayChips(inPlay);
               
                 EnablePlayButton(ButtonType.REPEAT, false);
@@ -1429,7 +1434,7 @@ public class GameJoker : MonoBehaviour , GameCentre
         inPlay -= lastBet;
         // Update balance.
 
-        UIManager.Instance.UpdateBalance(GameController.Instance.balance);
+        UpdateBalance(GameController.Instance.balance);
         UpdateInPlayChips(inPlay);
         if (lastBet > 0)
         {
@@ -1453,8 +1458,8 @@ public class GameJoker : MonoBehaviour , GameCentre
 
     /// <summary>
     /// Doubling a stake costs the stake once more: 200 becomes 400 and takes 200 from balance.
-    /// Seats are picked by the same running-total rule as ValidateDoubleBet. A doubled stake above
-    /// 10000 throws MaxLimitReachedException, which goes to onError.
+    /// Seats are picked by the same running-total rule as ValidateDoubleBet. A seat whose doubled
+    /// stake would pass 10000 keeps its stake, and the max-limit message is shown.
     /// </summary>
     public void SendDoubleRequest(Action<Exception> onError)
     {
@@ -1518,7 +1523,7 @@ public class GameJoker : MonoBehaviour , GameCentre
                 Debug.Log("doubledChips: " + doubledChips);
                 if (doubledChips > 10000)
                 {
-                    throw new MaxLimitReachedException();
+                    limit = true;
                 }
                 Debug.Log("limit : " + limit);
                 if (!limit)
@@ -1552,7 +1557,7 @@ public class GameJoker : MonoBehaviour , GameCentre
             }
             GameController.Instance.balance -= chips;
             this.inPlay += chips;
-            UIManager.Instance.UpdateBalance(GameController.Instance.balance);
+            UpdateBalance(GameController.Instance.balance);
             UpdateInPlayChips(inPlay);
             UpdateTotalBalanceGroup();
         }
@@ -1709,9 +1714,7 @@ public class GameJoker : MonoBehaviour , GameCentre
             onError(e);
         }
 
-        // This check runs after SendRandomBetRequest has already moved chips, so it compares
-        // against the balance as it stands after the bet.
-        if (netBet <= GameController.Instance.balance+prevTotalBet)
+        if (betArray.Count == chip)
         {
             return RandomBet.FULL;
         }
@@ -2027,7 +2030,7 @@ public class GameJoker : MonoBehaviour , GameCentre
 		LeanTween.scale(Result.gameObject, new Vector3(1f, 1f, 1f), 0.3f);
 		});
 
-			UIManager.Instance.UpdateBalance(GameController.Instance.balance);
+			UpdateBalance(GameController.Instance.balance);
 
 		UpdateInPlayChips(inPlay);
 	}
@@ -2322,7 +2325,7 @@ public class GameJoker : MonoBehaviour , GameCentre
     public void UpdateClearResponse(int bal , int betInplay)
     {
         UpdateInPlayChips(betInplay);
-        UIManager.Instance.UpdateBalance(bal);
+        UpdateBalance(bal);
         Clear();
     }
 

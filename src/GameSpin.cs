@@ -102,12 +102,12 @@ public class GameSpin : MonoBehaviour, GameCentre
     }
 
     /// <summary>
-    /// Keyboard shortcuts work only with the touch input type, only while something is selected,
+    /// Keyboard shortcuts work only with the keyboard input type, only while something is selected,
     /// and only during COUNTDOWN.
     /// </summary>
     void Update()
     {
-        if (UIManager.Instance.inputType == InputType.TOUCH)
+        if (UIManager.Instance.inputType == InputType.KEYBOARD)
         {
             if (EventSystem.current.currentSelectedGameObject != null)
             {
@@ -887,20 +887,21 @@ public class GameSpin : MonoBehaviour, GameCentre
         List<string> validSeat = new List<string>();
         validSeat.Clear();
 
-        // Both branches add all ten seats 0–9, so every seat is limit-checked whichever side is
-        // chosen. One seat at its limit therefore rejects both Odds and Evens.
+        // Evens checks seats 0, 2, 4, 6, 8 and Odds 1, 3, 5, 7, 9, the seats that get the chip.
         for (int i = 0; i < 10; i++)
         {
             string seat = null;
             if (name == "E")
             {
                 seat = i.ToString();
-                validSeat.Add(seat);
+                if (i % 2 == 0)
+                    validSeat.Add(seat);
             }
             else
             {
                 seat = i.ToString();
-                validSeat.Add(seat);
+                if (i % 2 != 0)
+                    validSeat.Add(seat);
             }
         }
 
@@ -996,8 +997,8 @@ public class GameSpin : MonoBehaviour, GameCentre
     }
 
     /// <summary>
-    /// Only the previous round's total is compared with the balance; the stakes now on the table
-    /// are not added back for the check.
+    /// The previous round's total is compared with the balance plus the stakes now on the table,
+    /// which SendRebetRequest gives back before placing it.
     /// </summary>
     public void ValidateRebet()
     {
@@ -1013,7 +1014,7 @@ public class GameSpin : MonoBehaviour, GameCentre
             int bet = kv.Value;
             rebetSum += kv.Value;
         }
-        if (rebetSum > GameController.Instance.balance )
+        if (rebetSum > GameController.Instance.balance + sum)
         {
             throw new NotEnoughCoinsException();
         }
@@ -1039,7 +1040,7 @@ public class GameSpin : MonoBehaviour, GameCentre
                 inPlay += chipsLastBet;
                 GameController.Instance.balance -= chipsLastBet;
 
-                UIManager.Instance.UpdateBalance(GameController.Instance.balance);
+                UpdateBalance(GameController.Instance.balance);
                 UpdateInPlayChips(inPlay);
 
                 int bet = 0;
@@ -1074,7 +1075,7 @@ public class GameSpin : MonoBehaviour, GameCentre
         {
             try
             {
-                ValidateSingleBet(currentBet, seat);
+                ValidateSingleBet(currentBet - (seatBetDict.ContainsKey(seat) ? seatBetDict[seat] : 0), seat);
 
                 if (seatBetDict.ContainsKey(seat))
                 {                    
@@ -1161,7 +1162,7 @@ public class GameSpin : MonoBehaviour, GameCentre
                 GameController.Instance.balance -= totalRequiredChips;
                 inPlay += totalRequiredChips;
 
-                UIManager.Instance.UpdateBalance(GameController.Instance.balance);
+                UpdateBalance(GameController.Instance.balance);
                 UpdateInPlayChips(inPlay);
             }
             catch (Exception e)
@@ -1213,7 +1214,7 @@ public class GameSpin : MonoBehaviour, GameCentre
             inPlay = 0;
             UpdateInPlayChips(inPlay);
 
-            UIManager.Instance.UpdateBalance(GameController.Instance.balance);
+            UpdateBalance(GameController.Instance.balance);
 
             Clear();
         }
@@ -1300,7 +1301,7 @@ public class GameSpin : MonoBehaviour, GameCentre
 
             GameController.Instance.balance -= totalRequiredChips;
             inPlay += totalRequiredChips;
-            UIManager.Instance.UpdateBalance(GameController.Instance.balance);
+            UpdateBalance(GameController.Instance.balance);
             UpdateInPlayChips(inPlay);
             GameObject game = UIManager.Instance.game;
 
@@ -1361,7 +1362,7 @@ public class GameSpin : MonoBehaviour, GameCentre
                 GameController.Instance.balance -= newBetChips;
                 inPlay += newBetChips;
                 
-                UIManager.Instance.UpdateBalance(GameController.Instance.balance);
+                UpdateBalance(GameController.Instance.balance);
                 UpdateInPlayChips(inPlay);
                 EnablePlayButton(ButtonType.REPEAT, false);
             }
@@ -1385,7 +1386,7 @@ public class GameSpin : MonoBehaviour, GameCentre
 
         GameController.Instance.balance += lastBet;
         inPlay -= lastBet;
-        UIManager.Instance.UpdateBalance(GameController.Instance.balance);
+        UpdateBalance(GameController.Instance.balance);
         UpdateInPlayChips(inPlay);
 
         if (lastBet > 0)
@@ -1429,7 +1430,7 @@ public class GameSpin : MonoBehaviour, GameCentre
 
         GameController.Instance.balance += lastBetGroup;
         inPlay -= lastBetGroup;
-        UIManager.Instance.UpdateBalance(GameController.Instance.balance);
+        UpdateBalance(GameController.Instance.balance);
         UpdateInPlayChips(inPlay);
         GroupBtnScript.RefreshInfoUI();
 
@@ -1542,7 +1543,7 @@ public class GameSpin : MonoBehaviour, GameCentre
                 GameController.Instance.balance -= totalRechargeNumber;
                 inPlay += totalRechargeNumber;
 
-                UIManager.Instance.UpdateBalance(GameController.Instance.balance);
+                UpdateBalance(GameController.Instance.balance);
                 UpdateInPlayChips(inPlay);
             }
             catch (Exception e)
@@ -1714,7 +1715,7 @@ public class GameSpin : MonoBehaviour, GameCentre
             onError.Invoke(e);
         }
 
-        if (chipsRequired <= GameController.Instance.balance + prevBet)
+        if (betArray.Count == chip)
         {
             return RandomBet.FULL;
         }
@@ -1862,7 +1863,7 @@ public class GameSpin : MonoBehaviour, GameCentre
         string seatno = dt.GetText("seatno");
 
         GameController.Instance.balance = dt.GetInt("balance");
-        UIManager.Instance.UpdateBalance(GameController.Instance.balance);
+        UpdateBalance(GameController.Instance.balance);
         UpdateInPlayChips(dt.GetInt("inplay"));
 
         seatBetDict[seatno] = bet;
@@ -1989,7 +1990,7 @@ public class GameSpin : MonoBehaviour, GameCentre
             Result.gameObject.SetActive(true);
             LeanTween.scale(Result.gameObject, new Vector3(1, 1, 1), 0.3f);
         });
-        UIManager.Instance.UpdateBalance(GameController.Instance.balance);
+        UpdateBalance(GameController.Instance.balance);
         UpdateInPlayChips(inPlay);
     }
 
@@ -2356,7 +2357,7 @@ public class GameSpin : MonoBehaviour, GameCentre
             revertUISelectionSystem(seatNo);
         }
 
-        UIManager.Instance.UpdateBalance(bal);
+        UpdateBalance(bal);
         UpdateInPlayChips(betInplay);
 
         if (seatBetDict.ContainsKey(seatNo) && lastBet <= 0)

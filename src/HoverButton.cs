@@ -99,6 +99,7 @@ public class HoverButton : HandCursorButton, IPointerEnterHandler, IPointerExitH
         AudioManager.Instance.PlayMusic(Music.CHIPS);
         switch(UIManager.Instance.gameType)
         {
+            case UIManager.GameType.AB1:
             case UIManager.GameType.TC1:
                 {
                     // TC1 assumes every sibling has a HoverButton; any other child here would

@@ -254,6 +254,7 @@ public class InfoPanel : MonoBehaviour
         gameObject.SetActive(true);
         rulesTab.SetActive(false);
         historyTab.SetActive(false);
+        reportPanel.SetActive(false);
         payCheckTab.SetActive(true);
     }
 
@@ -308,14 +309,14 @@ public class InfoPanel : MonoBehaviour
 
         Debug.Log(totalEntrys + " total entrys");
 
-        // Page count assumes 200 entries per page, while the offset moves by 100 per page step.
-        // Example: totalCount 450 gives two full pages of 200, leaves 50, and the final check adds
-        // a third, so totalPages is 3. A totalCount of exactly 200 gives 1 page, because the loop
-        // only runs while more than 200 remain.
-        while (totalEntrys > 200)
+        // A page holds 100 entries, as the offset moves by 100 per page step. Example: totalCount
+        // 250 gives two full pages of 100, leaves 50, and the final check adds a third, so
+        // totalPages is 3. A totalCount of exactly 100 gives 1 page, because the loop only runs
+        // while more than 100 remain.
+        while (totalEntrys > 100)
         {
             totalPages++;
-            totalEntrys = totalEntrys - 200;
+            totalEntrys = totalEntrys - 100;
         }
 
         if (totalEntrys > 0)

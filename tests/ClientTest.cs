@@ -114,6 +114,13 @@ public abstract class ClientTest : IDisposable
         Assert.Equal(line + ": ", line + ": " + Host.Do(line));
     }
 
+    // A key pressed for one frame.
+    protected void Key(KeyCode key)
+    {
+        Input.PressKey(key);
+        Wait(0.1);
+    }
+
     protected static bool Active(string path)
     {
         GameObject go = Host.Find(path);

@@ -20,7 +20,7 @@ public class HandlerTests : ClientTest
     }
 
     [Fact]
-    public void Init_ClosedOrOpenRound_FirstPrizeKept()
+    public void Init_ClosedOrOpenRound_SetsItsPrizes()
     {
         Open(new ServerSettings { RoundSeconds = 60 });
         Send("init", Init(3, 7000, 50));
@@ -39,11 +39,11 @@ public class HandlerTests : ClientTest
         Assert.Equal("Place your chips", Text("Game90/MsgPanel/MsgTxt"));
         Assert.True(Clickable("CloseGameBtn"));
         Do("click SingleBetContainer/4");
-        Assert.Equal("45", Text("BetSlotInfo(Clone)/WinTxt"));
+        Assert.Equal("250", Text("BetSlotInfo(Clone)/WinTxt"));
     }
 
     [Fact]
-    public void Lucky_WithoutWinKeepsBalance_WithWinPaysAndShowsIt()
+    public void Lucky_WithoutWinKeepsBalance_WithWinPaysAndShowsIt_NextLostRoundShowsNoWin()
     {
         // The server's round is lost (456 drawn); its next round does not start within the test.
         Open(new ServerSettings { RoundSeconds = 8, Lucky = 456, SpinSeconds = 60 });
@@ -64,6 +64,10 @@ public class HandlerTests : ClientTest
         Assert.Equal("You win", Text("Game90/MsgPanel/MsgTxt"));
         Assert.Equal("10040", Text("BalChipTxt"));
         Assert.Equal("789", Text("History/TripleHis1"));
+
+        Send("lucky", Obj("tc", "111", "psv", 1, "gid", 20002, "lucky_nos", Arr(Obj("lucky_no", "111", "bonus", 1))));
+        Until(delegate { return Text("History/TripleHis1") == "111" && Active("Game90/GameWinTxt"); }, 15, "lost round drawn");
+        Assert.Equal("", Text("Game90/GameWinTxt"));
     }
 
     [Fact]

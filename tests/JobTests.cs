@@ -134,13 +134,14 @@ public class JobTests : ClientTest
         Assert.Equal("DOUBLE CHANCE TIMER", Text("GameNameTxt"));
         Assert.Equal("50TC001", Text("GameAB/RoomIdTxt"));
         Assert.Equal("Place your chips", Text("GameAB/MsgPanel/MsgTxt"));
+        Do("click Chips/Chip10");
         Do("click SingleBetContainer/4");
-        Assert.Equal("5", Text("SingleBetContainer/4/ChipTxt"));
-        Assert.Equal("9995", Text("BalChipTxt"));
+        Assert.Equal("10", Text("SingleBetContainer/4/ChipTxt"));
+        Assert.Equal("9990", Text("BalChipTxt"));
     }
 
     [Fact]
-    public void InfoPanel_HistoryPageListsThePlayedRound()
+    public void InfoPanel_ReportPaySlipAndHistoryPageOfThePlayedRound()
     {
         // A short spin: the info button opens again with the next round.
         Start(new ServerSettings { RoundSeconds = 10, Lucky = 123, SpinSeconds = 3 });
@@ -150,6 +151,14 @@ public class JobTests : ClientTest
         Until(delegate { return Text("Game90/RoomIdTxt") == "20TC002" && Clickable("Game90/InfoBtn"); }, 30, "next round");
 
         Do("click Game90/InfoBtn");
+        Do("click ReportTabBtn");
+        Until(delegate { return Text("ReportPanel/PlayedTxt") == "5"; }, 5, "report of the played round");
+        Assert.Equal("0", Text("ReportPanel/WonTxt"));
+        Assert.Equal("-5", Text("ReportPanel/NetTxt"));
+        Do("click PaySlipTabBtn");
+        Assert.True(Active("PayCheckTab"));
+        Assert.False(Active("ReportPanel"));
+
         Do("click HistoryTabBtn");
         Until(delegate { return Active("GameHistory/Viewport/Content/HistoryRow(Clone)"); }, 5, "history row");
         Assert.Equal("1", Text("HistoryRow(Clone)/SNOTxt"));
@@ -216,7 +225,7 @@ public class JobTests : ClientTest
     }
 
     [Fact]
-    public void Keys_TabAndEnterLogIn_ArrowsCDIAndEscapeInTC1()
+    public void Keys_TabAndEnterLogIn_ArrowsCDIAndEscapeInTC1_DIAndEscapeInSTW1()
     {
         Start(new ServerSettings { RoundSeconds = 60 });
         Until(delegate { return Clickable("LoginBtn"); }, 5, "login form enabled");
@@ -241,12 +250,18 @@ public class JobTests : ClientTest
         Assert.True(Active("Game90/InfoPanel"));
         Key(KeyCode.Escape);
         Assert.False(Active("Game90/InfoPanel"));
-    }
 
-    void Key(KeyCode key)
-    {
-        Input.PressKey(key);
-        Wait(0.1);
+        Do("click CloseGameBtn");
+        Until(delegate { return Active("Lobby"); }, 5, "lobby after close game");
+        Do("click STW1Tile");
+        Until(delegate { return Active("GameS2W/RoomIdTxt") && Text("GameS2W/RoomIdTxt") != ""; }, 5, "GameS2W init");
+        Do("click BetContainer/5");
+        Key(KeyCode.D);
+        Assert.Equal("20", Text("BetContainer/5/ChipTxt"));
+        Key(KeyCode.I);
+        Assert.True(Active("GameS2W/InfoPanel"));
+        Key(KeyCode.Escape);
+        Assert.False(Active("GameS2W/InfoPanel"));
     }
 
     static string Selected()

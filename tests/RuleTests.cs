@@ -69,37 +69,73 @@ public class RuleTests : ClientTest
     }
 
     [Fact]
-    public void OddsEvens_FiveSeatsEach_RefusedBeyondBalance()
+    public void TypedStake_ReplacesTheSeatsStake_CheckedOnTheChange()
     {
-        Start(new ServerSettings { RoundSeconds = 60, Balance = 60 });
-        Play("STW1Tile", "GameS2W");
-        Do("click OddsBtn");
-        for (int seat = 0; seat < 10; seat++)
+        Start(new ServerSettings { RoundSeconds = 60, Balance = 1000 });
+        Play("TC1Tile", "Game90");
+        Select("Chip500");
+        string seat = "000Pan/InnerFrame/099";
+        Do("click " + seat);
+        string[] typed = { "900", "200" };
+        string[] balance = { "100", "800" };
+        for (int i = 0; i < typed.Length; i++)
         {
-            Assert.Equal(seat % 2 == 1 ? "10" : "", Text("BetContainer/" + seat + "/ChipTxt"));
+            Do("type " + seat + "/StakeInput " + typed[i]);
+            Key(KeyCode.Return);
+            Assert.False(Active("AlertDialog"));
+            Assert.Equal(typed[i], Text(seat + "/ChipTxt"));
+            Assert.Equal(balance[i], Text("BalChipTxt"));
         }
-        Assert.Equal("10", Text("BalChipTxt"));
-
-        Do("click EvensBtn");
-        AssertAlert("Not enough points");
-        Assert.Equal(5, Staked("BetContainer"));
-        Assert.Equal(50.ToString("F"), Text("GameS2W/InPlayTxt"));
     }
 
     [Fact]
-    public void RandomBet_FullThenPartial()
+    public void OddsEvens_FiveSeatsEach_BesideASeatAtItsLimit_RefusedBeyondBalance()
+    {
+        Start(new ServerSettings { RoundSeconds = 60, Balance = 5060 });
+        Play("STW1Tile", "GameS2W");
+        Select("Chip1000");
+        for (int i = 0; i < 5; i++)
+        {
+            Do("click BetContainer/3");
+        }
+        Select("Chip10");
+        Do("click EvensBtn");
+        for (int seat = 0; seat < 10; seat++)
+        {
+            Assert.Equal(seat == 3 ? "5000" : seat % 2 == 0 ? "10" : "", Text("BetContainer/" + seat + "/ChipTxt"));
+        }
+        Assert.Equal("10", Text("BalChipTxt"));
+        Assert.Equal(10.ToString("F"), Text("GameS2W/GameBalanceTxt"));
+
+        Do("click OddsBtn");
+        AssertAlert("Not enough points");
+        Assert.Equal(6, Staked("BetContainer"));
+        Assert.Equal(5050.ToString("F"), Text("GameS2W/InPlayTxt"));
+    }
+
+    [Fact]
+    public void RandomBet_FullPartialNone()
     {
         Start(new ServerSettings { RoundSeconds = 60, Balance = 60 });
         Play("TC1Tile", "Game90");
+        Select("Chip10");
         Do("click LeftRandom/LeftRandom5");
         Assert.Equal(5, Staked("DoubleBetContainer"));
-        Assert.Equal("35", Text("BalChipTxt"));
+        Assert.Equal("10", Text("BalChipTxt"));
         Assert.Equal("Place your chips", Text("Game90/MsgPanel/MsgTxt"));
 
         Do("click RightRandom/RightRandom15");
-        Assert.Equal(7, Staked("000Pan/InnerFrame"));
+        Assert.Equal(1, Staked("000Pan/InnerFrame"));
         Assert.Equal("0", Text("BalChipTxt"));
         Assert.Equal("Not enough points", Text("Game90/MsgPanel/MsgTxt"));
+
+        NewRound();
+        Assert.Equal("Place your chips", Text("Game90/MsgPanel/MsgTxt"));
+        Select("Chip100");
+        Do("click RightRandom/RightRandom5");
+        AssertAlert("Not enough points");
+        Assert.Equal("Not enough points", Text("Game90/MsgPanel/MsgTxt"));
+        Assert.Equal(0, Staked("000Pan/InnerFrame"));
     }
 
     [Fact]
@@ -127,7 +163,28 @@ public class RuleTests : ClientTest
     }
 
     [Fact]
-    public void Rebet_RepeatsLastRoundsBets_RefusedBeyondBalance()
+    public void Double_JJ1SkipsTheCardPastItsLimit()
+    {
+        Start(new ServerSettings { RoundSeconds = 60, Balance = 30000 });
+        Play("JJ1Tile", "GameJJ");
+        Select("Chip100");
+        Do("click Cards/00");
+        Select("Chip5000");
+        Do("click Cards/01");
+        Select("Chip1000");
+        Do("click Cards/01");
+        Do("click GameJJ/DoubleBtn");
+        Assert.False(Active("AlertDialog"));
+        Assert.Equal("200", Text("Cards/00/ChipValue(Clone)/ValueTxt"));
+        Assert.Equal("6000", Text("Cards/01/ChipValue(Clone)/ValueTxt"));
+        Assert.Equal("6200", Text("GameJJ/InPlayTxt"));
+        Assert.Equal("23800", Text("BalChipTxt"));
+        Assert.Equal("23800", Text("GameJJ/BalanceTxt"));
+        Assert.Equal("Maximum bet limit reached", Text("GameJJ/MsgTxt"));
+    }
+
+    [Fact]
+    public void Rebet_RepeatsLastRoundsBets_PaidByTheStakesGivenBack_RefusedBeyondBalance()
     {
         Start(new ServerSettings { RoundSeconds = 60, Balance = 50 });
         Play("TC1Tile", "Game90");
@@ -137,9 +194,14 @@ public class RuleTests : ClientTest
         Do("click DoubleBetContainer/22");
         NewRound();
         Assert.Equal("", Text("SingleBetContainer/1/ChipTxt"));
+        // 15 on the table and 15 left pay for the 20 repeated: the 15 are given back.
+        Do("click SingleBetContainer/7");
+        Do("click SingleBetContainer/7");
+        Do("click SingleBetContainer/7");
         Do("click Game90/RepeatBtn");
         Assert.Equal("10", Text("SingleBetContainer/1/ChipTxt"));
         Assert.Equal("10", Text("DoubleBetContainer/22/ChipTxt"));
+        Assert.Equal("", Text("SingleBetContainer/7/ChipTxt"));
         Assert.Equal("10", Text("BalChipTxt"));
         Assert.False(Clickable("Game90/RepeatBtn"));
 
@@ -183,9 +245,9 @@ public class RuleTests : ClientTest
     }
 
     [Fact]
-    public void HistoryPaging_PagesOf200_ButtonsByPosition()
+    public void HistoryPaging_PagesOf100_ButtonsByPosition()
     {
-        int total = 450;
+        int total = 250;
         List<string> offsets = new List<string>();
         HttpListener web = new HttpListener();
         string address = "http://127.0.0.1:" + FreePort();
@@ -234,7 +296,7 @@ public class RuleTests : ClientTest
                 Assert.Equal(pages[i] != "3", Clickable("HistoryNextBtn"));
             }
 
-            total = 200;
+            total = 100;
             Do("click HistoryTabBtn");
             Until(delegate { return offsets.Count == 5 && !Active("HistoryLoading"); }, 5, "single page");
             Assert.Equal("1", Text("HistoryPageTxt"));

@@ -278,10 +278,7 @@ namespace Aptitude
                                 int prize = o.GetInt("prize");
                                 int section = o.GetInt("section");
 
-                                // The first prize received for a section is kept. A later init
-                                // with a different prize for that section does not replace it.
-                                if (!betPriceMap.ContainsKey(section))
-                                    betPriceMap.Add(section, prize);
+                                betPriceMap[section] = prize;
                             }
                         }
 
