@@ -365,8 +365,8 @@ public class InfoPanel : MonoBehaviour
 
         // Button states follow the page position: the first of several pages allows only forward,
         // a single page allows neither, the last page allows only back, and middle pages allow
-        // both. A list of 0 or 1 entries disables both buttons.
-        if (GameController.Instance.gameHistoryList.Count > 1)
+        // both. An empty list disables both buttons.
+        if (GameController.Instance.gameHistoryList.Count > 0)
         {
             if (currentpageNumber == 1 && totalPages > 1)
             {
@@ -397,7 +397,7 @@ public class InfoPanel : MonoBehaviour
             hisPageControl.pageNumberTxt.text = "0";
         }
 
-        // This runs in every case, so the "0" set just above for short lists is always replaced by
+        // This runs in every case, so the "0" set just above for an empty list is always replaced by
         // the current page number.
         hisPageControl.pageNumberTxt.text = currentpageNumber.ToString();
 

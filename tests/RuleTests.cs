@@ -265,7 +265,8 @@ public class RuleTests : ClientTest
                         offsets.Add(ctx.Request.QueryString["offset"]);
                     }
                     string row = "{\"playedChips\":5,\"winChips\":0,\"gameId\":20001,\"bonusSpinVal\":1,\"luckyNo\":\"123\"}";
-                    byte[] body = Encoding.UTF8.GetBytes("{\"totalCount\":" + total + ",\"data\":[" + row + "," + row + "]}");
+                    string rows = ctx.Request.QueryString["offset"] == "200" ? row : row + "," + row;
+                    byte[] body = Encoding.UTF8.GetBytes("{\"totalCount\":" + total + ",\"data\":[" + rows + "]}");
                     ctx.Response.OutputStream.Write(body, 0, body.Length);
                     ctx.Response.Close();
                 }
