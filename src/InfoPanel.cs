@@ -181,10 +181,20 @@ public class InfoPanel : MonoBehaviour
         }
 
         Debug.Log(url);
-        // The result request is built, but nothing waits for it here. The blocker that is switched
-        // on below is not turned off anywhere in this class.
+        // The blocker covers the result page buttons until the request has been answered.
         WWW www = new WWW(url);
         resPageControl.EnableBlocker(true);
+        StartCoroutine(LoadResult(www));
+    }
+
+    IEnumerator LoadResult(WWW url)
+    {
+        while (!url.isDone)
+        {
+            yield return null;
+        }
+
+        resPageControl.EnableBlocker(false);
     }
 
     public void Init()
@@ -251,6 +261,7 @@ public class InfoPanel : MonoBehaviour
         rulesBtn.transform.GetComponent<Image>().sprite = NormalSprite;
 
         historyBtn.transform.GetComponent<Image>().sprite = NormalSprite;
+        reportBtn.transform.GetComponent<Image>().sprite = NormalSprite;
         gameObject.SetActive(true);
         rulesTab.SetActive(false);
         historyTab.SetActive(false);
@@ -293,18 +304,32 @@ public class InfoPanel : MonoBehaviour
 
         // The whole page of history is parsed at once. The shared gameHistoryList is cleared
         // before the new entries are added, so only the latest page is ever kept.
-        JsonData entrys = JsonMapper.ToObject(data);
-
-        GameController.Instance.gameHistoryList.Clear();
-
-        totalCurrentEntry = 0;
-
-        JsonData jsonEntrys = entrys["data"];
+        JsonData entrys;
+        JsonData jsonEntrys;
+        int totalEntrys;
 
         // The (int) cast requires "totalCount" to be present and to be a JSON integer. Any other
-        // response, including the "not loaded" text or an error page, makes the parse or the cast
-        // throw, and the page blocker stays on.
-        int totalEntrys = (int)entrys["totalCount"];
+        // response, including an empty text from a failed request or an error page, makes the
+        // parse or the cast throw: the blocker and the loading panel go off and the page shown
+        // stays.
+        try
+        {
+            entrys = JsonMapper.ToObject(data);
+
+            GameController.Instance.gameHistoryList.Clear();
+
+            totalCurrentEntry = 0;
+
+            jsonEntrys = entrys["data"];
+
+            totalEntrys = (int)entrys["totalCount"];
+        }
+        catch (Exception)
+        {
+            hisPageControl.EnableBlocker(false);
+            gameHistoryloadingPanel.SetActive(false);
+            yield break;
+        }
         totalPages = 0;
 
         Debug.Log(totalEntrys + " total entrys");
@@ -720,9 +745,8 @@ public class InfoPanel : MonoBehaviour
         totalWin = 0;
 
         Debug.Log("count: " + gameHistoryList.Count);
-        // Height is 50 × count × 11. Example: 10 entries give 5500, which is more than the rows
-        // actually take up, so the area scrolls past the last row.
-        gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(gameHistoryBox.x, gameHistoryBox.y * (gameHistoryList.Count + (gameHistoryList.Count * 10)));
+        // Height is (50 + 10) × count, the rows' height and spacing. Example: 10 entries give 600.
+        gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(gameHistoryBox.x, gameHistoryBox.y * gameHistoryList.Count + (gameHistoryList.Count * 10));
 
         switch (UIManager.Instance.gameType)
         {

@@ -327,11 +327,11 @@ public class UIManager : MonoBehaviour
             Aptitude.LoginController controller = GameObject.Find("Main Camera").GetComponent<Aptitude.LoginController>();
             string load = PlayerPrefs.GetString(Application.identifier + string.Empty + Application.version);
             string[] inputs = load.Split(',');
-            bool remMe = inputs[2] == "1";
+            bool remMe = inputs[inputs.Length - 1] == "1";
             if (remMe)
             {
                 controller.nameInput.text = inputs[0];
-                controller.passInput.text = inputs[1];
+                controller.passInput.text = string.Join(",", inputs, 1, inputs.Length - 2);
                 rememberMeT.isOn = true;
             }
             else
@@ -425,14 +425,14 @@ public class UIManager : MonoBehaviour
                     lobbyTab.SetActive(true);
 
                     header.GetComponent<Header>().ToggleLoobyFontOpacity(false);
-                    lobbyText.color = new Color(73,29,1,255);
+                    lobbyText.color = new Color32(73,29,1,255);
                     EnablePasswordButton(true);
                 }
                 else
                 {
                     bulletinBoard.GetComponent<BulletinBoard>().Enable(false);
                     lobbyTab.GetComponent<Button>().interactable = false;
-                    lobbyText.color = new Color(68, 48, 11, 255);
+                    lobbyText.color = new Color32(68, 48, 11, 255);
                     SwapLobbyTabSprite(false);
                     SwapTCTabSprite(true);
                     lobbyTab.SetActive(true);
@@ -597,7 +597,7 @@ public class UIManager : MonoBehaviour
 
                 if (canvas != null && gameObject.transform.childCount > 0)
                 {
-                    game = gameObject.transform.GetChild(0).gameObject;
+                    this.game = gameObject.transform.GetChild(0).gameObject;
                 }
             }
         }

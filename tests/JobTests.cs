@@ -155,6 +155,8 @@ public class JobTests : ClientTest
         Until(delegate { return Text("ReportPanel/PlayedTxt") == "5"; }, 5, "report of the played round");
         Assert.Equal("0", Text("ReportPanel/WonTxt"));
         Assert.Equal("-5", Text("ReportPanel/NetTxt"));
+        Do("click ResultNextBtn");
+        Until(delegate { return !Host.Find("ResultPageBlocker").activeSelf; }, 5, "result page answered");
         Do("click PaySlipTabBtn");
         Assert.True(Active("PayCheckTab"));
         Assert.False(Active("ReportPanel"));

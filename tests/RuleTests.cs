@@ -245,7 +245,7 @@ public class RuleTests : ClientTest
     }
 
     [Fact]
-    public void HistoryPaging_PagesOf100_ButtonsByPosition()
+    public void HistoryPaging_PagesOf100_ButtonsByPosition_AnswerWithoutTotal()
     {
         int total = 250;
         List<string> offsets = new List<string>();
@@ -266,7 +266,7 @@ public class RuleTests : ClientTest
                     }
                     string row = "{\"playedChips\":5,\"winChips\":0,\"gameId\":20001,\"bonusSpinVal\":1,\"luckyNo\":\"123\"}";
                     string rows = ctx.Request.QueryString["offset"] == "200" ? row : row + "," + row;
-                    byte[] body = Encoding.UTF8.GetBytes("{\"totalCount\":" + total + ",\"data\":[" + rows + "]}");
+                    byte[] body = Encoding.UTF8.GetBytes(total < 0 ? "{\"data\":[]}" : "{\"totalCount\":" + total + ",\"data\":[" + rows + "]}");
                     ctx.Response.OutputStream.Write(body, 0, body.Length);
                     ctx.Response.Close();
                 }
@@ -302,6 +302,12 @@ public class RuleTests : ClientTest
             Until(delegate { return offsets.Count == 5 && !Active("HistoryLoading"); }, 5, "single page");
             Assert.Equal("1", Text("HistoryPageTxt"));
             Assert.False(Clickable("HistoryPrevBtn") || Clickable("HistoryNextBtn"));
+
+            // An answer without a total count: the page shown stays, the panel usable.
+            total = -1;
+            Do("click HistoryTabBtn");
+            Until(delegate { return offsets.Count == 6 && !Active("HistoryLoading"); }, 5, "answer without a total read");
+            Assert.Equal("1", Text("HistoryPageTxt"));
         }
         finally
         {
