@@ -86,6 +86,7 @@ public class Game : MonoBehaviour, GameCentre
     private object lock_ = new object();
 
     private int gameTime;
+    private IEnumerator countdown;
     public int gameTimeR
     {
         get
@@ -2247,7 +2248,7 @@ public class Game : MonoBehaviour, GameCentre
 
     public void ClearHistory()
     {
-        for (int i = 0; i < 15; i++)
+        for (int i = 0; i < 18; i++)
         {
             UpdateGamePlayHistory(i, string.Empty);
         }
@@ -2421,9 +2422,12 @@ public class Game : MonoBehaviour, GameCentre
 
         ShowPowerModeBeforeSpin();
             
-        StopCoroutine("StartCountdown");
-
-        StartCoroutine(StartCountdown());
+        if (countdown != null)
+        {
+            StopCoroutine(countdown);
+        }
+        countdown = StartCountdown();
+        StartCoroutine(countdown);
 
 
 
@@ -2523,9 +2527,12 @@ public class Game : MonoBehaviour, GameCentre
         CloseWinDialog();
         UpdateInPlayChips(inPlay);
 
-        StopCoroutine("StartCountdown");
-
-        StartCoroutine(StartCountdown());
+        if (countdown != null)
+        {
+            StopCoroutine(countdown);
+        }
+        countdown = StartCountdown();
+        StartCoroutine(countdown);
 
     }
 

@@ -28,6 +28,7 @@ public class GameJoker : MonoBehaviour , GameCentre
 {
     private GameState gameState;
     private int gameTime;
+    private IEnumerator countdown;
 
     public GameObject betSlotInfoLayer;
     public Button clearBtn, rebetBtn,infoBtn,doubleUpBtn;
@@ -424,6 +425,8 @@ public class GameJoker : MonoBehaviour , GameCentre
                     GetComponent<SpriteChangeJJ>().currentSprite = winSprite;
         WinBttn.transform.GetChild(1).GetComponent<SpriteChangeJJ>().PlayAnimation();
         totalBetWinChips = totalWin;
+        singleBetWinChips = s;
+        doubleBetWinChips = d;
         if (totalBetWinChips > 0 )
         {
             UpdateStatusMsg(Constants.YOU_WIN);
@@ -736,8 +739,8 @@ public class GameJoker : MonoBehaviour , GameCentre
 
     /// <summary>
     /// The new bet alone is checked against the balance, because balance already excludes what is
-    /// on this seat. The limit is checked on the seat total: with 9800 on a seat, a bet of 500
-    /// makes 10300 and throws MaxLimitReachedException.
+    /// on this seat. The limit is checked on the seat total (for a group, the group's total): with
+    /// 9800 on a seat, a bet of 500 makes 10300 and throws MaxLimitReachedException.
     /// </summary>
     public void ValidateSingleBet(int bet, string seat, bool Group = false)
     {
@@ -747,9 +750,10 @@ public class GameJoker : MonoBehaviour , GameCentre
         {
             throw new NotEnoughCoinsException();
         }
-        if (seatBetDict.ContainsKey(seat))
+        Dictionary<string, int> stakes = Group ? groupBetDict : seatBetDict;
+        if (stakes.ContainsKey(seat))
         {
-            totalBets += seatBetDict[seat];
+            totalBets += stakes[seat];
         }
         if (totalBets > 10000)
         {
@@ -953,9 +957,17 @@ public class GameJoker : MonoBehaviour , GameCentre
         {
             prevTotalBet += entry.Value;
         }
+        foreach (KeyValuePair<string, int> entry in this.groupBetDict)
+        {
+            prevTotalBet += entry.Value;
+        }
 
         int chipReq = 0;
         foreach (KeyValuePair<string, int> entry in this.previousBet)
+        {
+            chipReq += entry.Value;
+        }
+        foreach (KeyValuePair<string, int> entry in this.previousGroupBet)
         {
             chipReq += entry.Value;
         }
@@ -2261,8 +2273,12 @@ public class GameJoker : MonoBehaviour , GameCentre
         Debug.Log("powerSpinMode: " + powerSpinMode);
         Debug.Log("powerSpinValue: " + powerSpinValue);
         ShowPowerModeBeforeSpin();
-        StopCoroutine("StartCountdown");
-        StartCoroutine(StartCountdown());
+        if (countdown != null)
+        {
+            StopCoroutine(countdown);
+        }
+        countdown = StartCountdown();
+        StartCoroutine(countdown);
     }
 
     /// <summary>
@@ -2383,8 +2399,12 @@ public class GameJoker : MonoBehaviour , GameCentre
         this.seatBetDict.Clear();
         CloseWinDialog();
         this.UpdateInPlayChips(inPlay);
-        StopCoroutine(StartCountdown());
-        StartCoroutine(StartCountdown());
+        if (countdown != null)
+        {
+            StopCoroutine(countdown);
+        }
+        countdown = StartCountdown();
+        StartCoroutine(countdown);
         // Returns any chips still counted as in play to the balance and empties both stake
         // dictionaries for the new round.
         SendClearRequest();

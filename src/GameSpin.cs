@@ -20,6 +20,7 @@ public class GameSpin : MonoBehaviour, GameCentre
     public static List<Button_STW> betButtons = new List<Button_STW>();
     private GameState gameState;
     private int gameTime;
+    private IEnumerator countdown;
     /// <summary>
     /// Guards only the decrement in UpdateGameTimer; gameTimeR and the other readers of gameTime do
     /// not take it.
@@ -2172,8 +2173,12 @@ public class GameSpin : MonoBehaviour, GameCentre
         Debug.Log("powerSpinValue: " + powerSpinValue);
         ShowPowerModeBeforeSpin();
 
-        StopCoroutine("StartCountdown");
-        StartCoroutine(StartCountdown());
+        if (countdown != null)
+        {
+            StopCoroutine(countdown);
+        }
+        countdown = StartCountdown();
+        StartCoroutine(countdown);
     }
 
     /// <summary>
@@ -2293,8 +2298,12 @@ public class GameSpin : MonoBehaviour, GameCentre
         // seatBetDict and resets every bet button.
         SendClearRequest();
 
-        StopCoroutine("StartCountdown");
-        StartCoroutine(StartCountdown());
+        if (countdown != null)
+        {
+            StopCoroutine(countdown);
+        }
+        countdown = StartCountdown();
+        StartCoroutine(countdown);
     }
 
     public void UpdateHistoryResponse(string cmd, SFSObject obj)

@@ -1,5 +1,6 @@
 // GameController's response handlers, fed the server's messages through the connection as the
-// server sends them, on the TC1 table; what the player sees is checked.
+// server sends them, on the TC1 table (a new round's countdown on each table); what the player
+// sees is checked.
 using Sfs2X.Entities.Data;
 using GameServer;
 using Xunit;
@@ -40,6 +41,21 @@ public class HandlerTests : ClientTest
         Assert.True(Clickable("CloseGameBtn"));
         Do("click SingleBetContainer/4");
         Assert.Equal("250", Text("BetSlotInfo(Clone)/WinTxt"));
+    }
+
+    // A new round's countdown replaces the one still running: the timer falls one second a second.
+    [Theory]
+    [InlineData("TC1Tile", "Game90")]
+    [InlineData("STW1Tile", "GameS2W")]
+    [InlineData("JJ1Tile", "GameJJ")]
+    public void Reset_MidCountdown_TimerTicksOnce(string tile, string game)
+    {
+        Start(new ServerSettings { RoundSeconds = 60 });
+        Play(tile, game);
+        Send("reset", Obj("rules", "r", "single_bet_limit", 5000, "double_bet_limit", 2000, "triple_bet_limit", 1000, "spin_no", 20002, "sec", 30,
+            "prize_chips", Arr(Obj("section", 1, "prize", 9))));
+        Wait(2);
+        Assert.InRange(Timer(game), 27, 29);
     }
 
     [Fact]

@@ -120,6 +120,10 @@ public class JobTests : ClientTest
         Assert.Equal("9970", Text("BalChipTxt"));
 
         Until(delegate { return server.GetBalance(user) == 9970; }, 15, "bets sent at stop betting");
+        Until(delegate { return Active("WinDialog(Clone)"); }, 25, "win dialog");
+        Assert.Equal("100", Text("WinDialog(Clone)/WinAmountTxt"));
+        Assert.Equal("100", Text("WinDialog(Clone)/SingleWinTxt"));
+        Assert.Equal("0", Text("WinDialog(Clone)/DoubleWinTxt"));
         Until(delegate { return Text("BalChipTxt") == "10070"; }, 25, "win paid");
         Assert.Equal(10070, server.GetBalance(user));
         Assert.Equal("100", Text("PlayWin/WinTxt"));
