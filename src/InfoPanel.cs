@@ -187,9 +187,9 @@ public class InfoPanel : MonoBehaviour
         StartCoroutine(LoadResult(www));
     }
 
-    IEnumerator LoadResult(WWW url)
+    IEnumerator LoadResult(WWW www)
     {
-        while (!url.isDone)
+        while (!www.isDone)
         {
             yield return null;
         }
@@ -281,11 +281,11 @@ public class InfoPanel : MonoBehaviour
     #endregion
 
     #region Game History
-    string jsonData(WWW url)
+    string jsonData(WWW www)
     {
-        if (url.isDone)
+        if (www.isDone)
         {
-            return url.text;
+            return www.text;
         }
         else
         {
@@ -293,14 +293,14 @@ public class InfoPanel : MonoBehaviour
         }
     }
 
-    IEnumerator LoadData(WWW url)
+    IEnumerator LoadData(WWW www)
     {
-        while (!url.isDone)
+        while (!www.isDone)
         {
             yield return null;
         }
 
-        data = jsonData(url);
+        data = jsonData(www);
 
         // The whole page of history is parsed at once. The shared gameHistoryList is cleared
         // before the new entries are added, so only the latest page is ever kept.
@@ -351,39 +351,39 @@ public class InfoPanel : MonoBehaviour
 
         for (int i = 0; i < jsonEntrys.Count; i++)
         {
-            int pCs = (int)jsonEntrys[i]["playedChips"];
-            int wCs = (int)jsonEntrys[i]["winChips"];
-            int gameIdd = (int)jsonEntrys[i]["gameId"];
+            int playedChips = (int)jsonEntrys[i]["playedChips"];
+            int winChips = (int)jsonEntrys[i]["winChips"];
+            int gameId = (int)jsonEntrys[i]["gameId"];
 
-            int PSV = (int)jsonEntrys[i]["bonusSpinVal"];
-            string LN = (string)jsonEntrys[i]["luckyNo"];
+            int bonusSpinVal = (int)jsonEntrys[i]["bonusSpinVal"];
+            string luckyNo = (string)jsonEntrys[i]["luckyNo"];
 
-            string gameIDS = gameIdd.ToString();
+            string gameIdText = gameId.ToString();
 
             // The numeric game id is split at half its digit count and a two-letter game tag is
             // inserted in the middle. Example: 12345 splits at 2 into "12" and "345" and becomes
             // "12TC345" for TC1. A game type not listed keeps the plain digits.
-            int partition = gameIDS.Length / 2;
+            int partition = gameIdText.Length / 2;
 
 
-            string seg1 = gameIDS.Substring(0, partition);
-            string seg2 = gameIDS.Substring(partition, gameIDS.Length - partition);
+            string seg1 = gameIdText.Substring(0, partition);
+            string seg2 = gameIdText.Substring(partition, gameIdText.Length - partition);
 
             switch (UIManager.Instance.gameType)
             {
                 case UIManager.GameType.TC1:
-                    gameIDS = seg1 + "TC" + seg2;
+                    gameIdText = seg1 + "TC" + seg2;
                     break;
 
                 case UIManager.GameType.GameS2W:
-                    gameIDS = seg1 + "SW" + seg2;
+                    gameIdText = seg1 + "SW" + seg2;
                     break;
                 case UIManager.GameType.JJ1:
-                    gameIDS = seg1 + "JJ" + seg2;
+                    gameIdText = seg1 + "JJ" + seg2;
                     break;
             }
 
-            History gameHistoryStruct = new History(gameIDS, wCs, pCs, PSV,LN);
+            History gameHistoryStruct = new History(gameIdText, winChips, playedChips, bonusSpinVal,luckyNo);
 
             GameController.Instance.gameHistoryList.Add(gameHistoryStruct);
         }

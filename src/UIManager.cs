@@ -109,11 +109,11 @@ public class UIManager : MonoBehaviour
         }
     }
 
-    internal void UpdateGameTimer(int v, bool h)
+    internal void UpdateGameTimer(int seconds, bool hide)
     {
         if (gameInterface != null)
         {
-            gameInterface.UpdateGameTimer(v, h);
+            gameInterface.UpdateGameTimer(seconds, hide);
         }
     }
 

@@ -545,17 +545,17 @@ namespace Aptitude
 
                     case "paySlip":
 
-                        ISFSArray b1 = dt.GetSFSArray("sb_pay_slip");
+                        ISFSArray singlePaySlips = dt.GetSFSArray("sb_pay_slip");
 
-                        ISFSArray b2 = dt.GetSFSArray("db_pay_slip");
+                        ISFSArray doublePaySlips = dt.GetSFSArray("db_pay_slip");
 
-                        ISFSArray b3 = dt.GetSFSArray("tb_pay_slip");
+                        ISFSArray triplePaySlips = dt.GetSFSArray("tb_pay_slip");
 
                         // The second argument pairs with the array: 1 for single (sb), 2 for
                         // double (db), 3 for triple (tb).
-                        UIManager.Instance.PopulatePaySlip(b1, 1);
-                        UIManager.Instance.PopulatePaySlip(b2, 2);
-                        UIManager.Instance.PopulatePaySlip(b3, 3);
+                        UIManager.Instance.PopulatePaySlip(singlePaySlips, 1);
+                        UIManager.Instance.PopulatePaySlip(doublePaySlips, 2);
+                        UIManager.Instance.PopulatePaySlip(triplePaySlips, 3);
 
                         break;
 
