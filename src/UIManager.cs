@@ -257,9 +257,9 @@ public class UIManager : MonoBehaviour
         rememberMe = false;
         LoadUser();
 
-        section1WinPS = GameObject.Instantiate(winParticlePrefab) as GameObject;
-        section2WinPS = GameObject.Instantiate(winParticlePrefab) as GameObject;
-        section3WinPS = GameObject.Instantiate(winParticlePrefab) as GameObject;
+        section1WinPS = GameObject.Instantiate(winParticlePrefab);
+        section2WinPS = GameObject.Instantiate(winParticlePrefab);
+        section3WinPS = GameObject.Instantiate(winParticlePrefab);
 
         section1WinPS.SetActive(false);
         section2WinPS.SetActive(false);
@@ -316,16 +316,16 @@ public class UIManager : MonoBehaviour
         Aptitude.LoginController controller = GameObject.Find("Main Camera").GetComponent<Aptitude.LoginController>();
         string save = controller.nameInput.text + "," + controller.passInput.text + "," + (rememberMe ? "1" : "0");
         Debug.Log("Saving Data : " + controller.nameInput.text);
-        PlayerPrefs.SetString(Application.identifier + string.Empty + Application.version, save);
+        PlayerPrefs.SetString(Application.identifier + Application.version, save);
     }
 
     public void LoadUser()
     {
-        Debug.Log(Application.identifier + string.Empty + Application.version);
-        if (PlayerPrefs.HasKey(Application.identifier + string.Empty + Application.version))
+        Debug.Log(Application.identifier + Application.version);
+        if (PlayerPrefs.HasKey(Application.identifier + Application.version))
         {
             Aptitude.LoginController controller = GameObject.Find("Main Camera").GetComponent<Aptitude.LoginController>();
-            string load = PlayerPrefs.GetString(Application.identifier + string.Empty + Application.version);
+            string load = PlayerPrefs.GetString(Application.identifier + Application.version);
             string[] inputs = load.Split(',');
             bool remMe = inputs[inputs.Length - 1] == "1";
             if (remMe)
@@ -631,23 +631,18 @@ public class UIManager : MonoBehaviour
         switch (gameType)
         {
             case GameType.TC1:
-                gameInterface = new Game();
                 gameInterface = game.GetComponent<Game>();
                 break;
             case GameType.GameS2W:
-                gameInterface = new GameSpin();
                 gameInterface = game.GetComponent<GameSpin>();
                 break;
             case GameType.JJ1:
-                gameInterface = new GameJoker();
                 gameInterface = game.GetComponent<GameJoker>();
                 break;
             case GameType.AB1:
-                gameInterface = new GameAB();
                 gameInterface = game.GetComponent<GameAB>();
                 break;
             case GameType.TEZ1:
-                gameInterface = new GameTez();
                 gameInterface = game.GetComponent<GameTez>();
                 break;
         }

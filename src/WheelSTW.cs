@@ -20,7 +20,6 @@ public class WheelSTW : MonoBehaviour {
 
 	private void Awake () {
 		firstRun = true;
-		var centerWheelAnim = centerWheel.GetComponent<Animator> ();
 
 		// The coin particle system is parented under centerWheel, centred, and scaled to 0.66 on
 		// each axis to fit the wheel.
@@ -84,7 +83,6 @@ public class WheelSTW : MonoBehaviour {
         centerWheelImg.color = new Color(255, 255, 255, 255);
         if (!powerSpinMode)
         {
-            Vector2 val = new Vector2(50f, 30f);
             centerWheelImg.sprite = powerValSprite[0];
             UnityEngine.Debug.Log(powerSpinValue + " onSpin");
         }
