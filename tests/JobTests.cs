@@ -1,4 +1,4 @@
-// One test a job of the plan, each run as the player runs the program against the stand-in server.
+// One test for each thing the player does, each run as the player runs the program against the stand-in server.
 using UnityEngine;
 using UnityEngine.EventSystems;
 using GameServer;

@@ -1,4 +1,4 @@
-// The rules, branches and error paths the jobs rest on: bet validation, login refusals, the info
+// The rules, branches and error paths that play rests on: bet validation, login refusals, the info
 // panel's paging and the remembered login.
 using System.Collections.Generic;
 using System.Net;
