@@ -497,13 +497,13 @@ namespace Aptitude
 
                         balance = dt.GetInt("balance");
 
-                        String sectionId = dt.GetText("seatno");
+                        String seatNo = dt.GetText("seatno");
 
                         int betAmount = dt.GetInt("bet");
 
                         inplay = dt.GetInt("inplay");
 
-                        UIManager.Instance.UpdateClrSbResponse(balance, sectionId, betAmount, inplay);
+                        UIManager.Instance.UpdateClrSbResponse(balance, seatNo, betAmount, inplay);
 
                         break;
 
