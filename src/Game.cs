@@ -411,10 +411,10 @@ public class Game : MonoBehaviour, GameCentre
     public void RandBet(int section, int randomChip, Button button)
     {
         AudioManager.Instance.PlayMusic(Music.BUTTON);
-        RandomBet isBetAccepted = GenRandomBet(section, randomChip, OnError);
+        RandomBet betResult = GenRandomBet(section, randomChip, OnError);
 
         bool shouldHighlight = false, partialBet = false;
-        switch (isBetAccepted)
+        switch (betResult)
         {
             case RandomBet.FULL:
                 shouldHighlight = true;
@@ -670,7 +670,7 @@ public class Game : MonoBehaviour, GameCentre
         }
     }
 
-    public void HighlightWonNumber(string number, int totalWin, int s, int d, int t)
+    public void HighlightWonNumber(string number, int totalWin, int singleWin, int doubleWin, int tripleWin)
     {
         this.singleBetWinChips = 0;
         this.doubleBetWinChips = 0;
@@ -686,9 +686,9 @@ public class Game : MonoBehaviour, GameCentre
         GameController gameData = GameController.Instance;
         Vector3 pos = new Vector3(0.5f, 0.7f, 0);
 
-        this.singleBetWinChips = s;
-        this.doubleBetWinChips = d;
-        this.tripleBetWinChips = t;
+        this.singleBetWinChips = singleWin;
+        this.doubleBetWinChips = doubleWin;
+        this.tripleBetWinChips = tripleWin;
         this.totalBetWinChips = totalWin;
 
         /* item won in single bet filed */
@@ -773,7 +773,7 @@ public class Game : MonoBehaviour, GameCentre
         GameObject triplePanelTab = tripleNumberPanel.GetTabById(tabVal);
 
         // Timer - triple bet slot
-        StartCoroutine(test(triplePanelTab, number, this.tripleBetWinChips > 0));
+        StartCoroutine(HighlightTripleWon(triplePanelTab, number, this.tripleBetWinChips > 0));
 
         /* to show status message of won */
         if (totalBetWinChips > 0)
@@ -786,7 +786,7 @@ public class Game : MonoBehaviour, GameCentre
         }
     }
 
-    IEnumerator test(GameObject panelTab, string number, bool tripleBetWon)
+    IEnumerator HighlightTripleWon(GameObject panelTab, string number, bool tripleBetWon)
     {
         yield return new WaitForSeconds(0.5f);
 
@@ -847,9 +847,9 @@ public class Game : MonoBehaviour, GameCentre
         this.winDialog.GetComponent<WinDialog>().EnableDialog(false);
     }
 
-    public void EnablePlayButton(ButtonType bttonType, bool enable)
+    public void EnablePlayButton(ButtonType buttonType, bool enable)
     {
-        switch (bttonType)
+        switch (buttonType)
         {
             case ButtonType.CLEAR:
 
@@ -997,10 +997,10 @@ public class Game : MonoBehaviour, GameCentre
     {
         if (roomid.Length >= 2)
         {
-            int len = roomid.Length / 2;
-            string t1 = roomid.Substring(0, len);
-            string t2 = roomid.Substring(len, roomid.Length - len);
-            roomid = t1 + "TC" + t2;
+            int half = roomid.Length / 2;
+            string firstHalf = roomid.Substring(0, half);
+            string secondHalf = roomid.Substring(half, roomid.Length - half);
+            roomid = firstHalf + "TC" + secondHalf;
         }
         else
         {
@@ -1156,7 +1156,7 @@ public class Game : MonoBehaviour, GameCentre
     {
         int chipsRequired = 0;
 
-        List<string> seatToRemove = new List<string>();
+        List<string> seatsWithinBalance = new List<string>();
 
         foreach (KeyValuePair<string, int> pair in seatBetDict)
         {
@@ -1164,13 +1164,13 @@ public class Game : MonoBehaviour, GameCentre
 
             if (chipsRequired <= GameController.Instance.balance)
             {
-                seatToRemove.Add(pair.Key);
+                seatsWithinBalance.Add(pair.Key);
             }
         }
 
         Debug.Log(chipsRequired + " chip required");
 
-        if (seatToRemove.Count <= 0)
+        if (seatsWithinBalance.Count <= 0)
             throw new NotEnoughCoinsException();
     }
 
@@ -1759,21 +1759,21 @@ public class Game : MonoBehaviour, GameCentre
 
                 int prevChipsRequired = 0;
                 bool maxLimitReached = false;
-                foreach (string pair in keysWithinLimit)
+                foreach (string seat in keysWithinLimit)
                 {
                     bool maxLimitOfEachNumber = false;
 
-                    int prevBalTemp = 0;
-                    if (seatBetDict.ContainsKey(pair))
+                    int prevBet = 0;
+                    if (seatBetDict.ContainsKey(seat))
                     {
-                        prevBalTemp = seatBetDict[pair];
+                        prevBet = seatBetDict[seat];
                     }
 
-                    int doubleChip = prevBalTemp * 2;
+                    int doubleChip = prevBet * 2;
 
                     Debug.Log("doubledChips: "+ doubleChip);
 
-                    switch (pair.Length)
+                    switch (seat.Length)
                     {
                         case 1:
                             if (doubleChip > GameController.Instance.singleBetLimit)
@@ -1794,9 +1794,9 @@ public class Game : MonoBehaviour, GameCentre
                     Debug.Log("limit : " + maxLimitOfEachNumber);
                     if (!maxLimitOfEachNumber)
                     {
-                        UpdateChipsOnSeat(pair, doubleChip);
-                        seatBetDict[pair] = doubleChip;
-                        prevChipsRequired += prevBalTemp;
+                        UpdateChipsOnSeat(seat, doubleChip);
+                        seatBetDict[seat] = doubleChip;
+                        prevChipsRequired += prevBet;
                     }
                     else
                     {
@@ -1852,11 +1852,11 @@ public class Game : MonoBehaviour, GameCentre
         Result.text = string.Empty;
     }
 
-    public void UpdateTxtColor(Image text, Color32 color)
+    public void UpdateTxtColor(Image image, Color32 color)
     {
-        if (text != null)
+        if (image != null)
         {
-            LeanTween.color(text.GetComponent<RectTransform>(), color, 0.3f);
+            LeanTween.color(image.GetComponent<RectTransform>(), color, 0.3f);
         }
     }
 
@@ -2163,31 +2163,31 @@ public class Game : MonoBehaviour, GameCentre
 
         string temp = luckyNo.Substring(0, 1);
 
-		int gevalue = int.Parse(temp.ToString());
+		int outerDigit = int.Parse(temp.ToString());
 		temp = luckyNo.Substring(1, 1);
-		int civalue = int.Parse(temp.ToString());
+		int midDigit = int.Parse(temp.ToString());
 		temp = luckyNo.Substring(2, 1);
-		int ldvalue = int.Parse(temp.ToString());
+		int innerDigit = int.Parse(temp.ToString());
 
         AudioManager.Instance.wheelSpinSound.Play();
 
         Result.text = " ";
 
-		spinScriptCS.temp = gevalue;
-		spinScriptCS2.temp = civalue;
-		spinScriptCS3.temp = ldvalue;
+		spinScriptCS.temp = outerDigit;
+		spinScriptCS2.temp = midDigit;
+		spinScriptCS3.temp = innerDigit;
         ShowResultTxt(luckyNo);
-        spinScriptCS.startRotation(gevalue.ToString(), 1);           //highlight
-		spinScriptCS2.startRotation(civalue.ToString(), 2);
-		spinScriptCS3.startRotation(ldvalue.ToString(), 3);
+        spinScriptCS.startRotation(outerDigit.ToString(), 1);           //highlight
+		spinScriptCS2.startRotation(midDigit.ToString(), 2);
+		spinScriptCS3.startRotation(innerDigit.ToString(), 3);
 
         wheel.GetComponent<Wheel>().StartCenterWheelRotation("twoxthreexanim");
 
 
-        StartCoroutine(Highlight(gevalue.ToString(), civalue.ToString(), ldvalue.ToString(), totalWon, singleW, doubleW, tripleW));
+        StartCoroutine(Highlight(outerDigit.ToString(), midDigit.ToString(), innerDigit.ToString(), totalWon, singleW, doubleW, tripleW));
     }
 
-    private IEnumerator Highlight(string outer, string mid, string inner, int totalWon, int s, int d, int t)
+    private IEnumerator Highlight(string outer, string mid, string inner, int totalWon, int singleWin, int doubleWin, int tripleWin)
     {
         yield return new WaitForSeconds(5.0f);
         highlight.SetActive(true);
@@ -2209,7 +2209,7 @@ public class Game : MonoBehaviour, GameCentre
 
         highlight.GetComponent<Highlight>().innerHighlight.transform.GetChild(0).GetComponent<Text>().text = inner;
         highlight.GetComponent<Highlight>().frame.SetActive(true);
-        HighlightWonNumber(outer + mid + inner, totalWon, s, d, t);
+        HighlightWonNumber(outer + mid + inner, totalWon, singleWin, doubleWin, tripleWin);
         wheel.GetComponent<Wheel>().StopCenterWheelRotation("wheelinneranimationidle");
 
         if (totalBetWinChips >= 900)
@@ -2227,10 +2227,10 @@ public class Game : MonoBehaviour, GameCentre
         Result.gameObject.SetActive(false);
         Result.text = number;
         EnableWinLabel(false);
-        StartCoroutine(res());
+        StartCoroutine(RevealResult());
     }
 
-    private IEnumerator res()
+    private IEnumerator RevealResult()
     {
         yield return new WaitForSecondsRealtime(8f);
         ClearBtnPressed();
@@ -2384,13 +2384,13 @@ public class Game : MonoBehaviour, GameCentre
             //update wheel only the first time
             if (sp == 0)
             {
-				int gevalue = System.Convert.ToInt32(num.Substring(0, 1));
-				int civalue = System.Convert.ToInt32(num.Substring(1, 1));
-				int ldvalue = System.Convert.ToInt32(num.Substring(2, 1));
+				int outerDigit = System.Convert.ToInt32(num.Substring(0, 1));
+				int midDigit = System.Convert.ToInt32(num.Substring(1, 1));
+				int innerDigit = System.Convert.ToInt32(num.Substring(2, 1));
 
-				spinScriptCS.temp = gevalue;
-				spinScriptCS2.temp = civalue;
-				spinScriptCS3.temp = ldvalue;
+				spinScriptCS.temp = outerDigit;
+				spinScriptCS2.temp = midDigit;
+				spinScriptCS3.temp = innerDigit;
 				spinScriptCS.startRotationImmediate(num.Substring(0, 1), 1);           //highlight
 				spinScriptCS2.startRotationImmediate(num.Substring(1, 1), 2);
 				spinScriptCS3.startRotationImmediate(num.Substring(2, 1), 3);
