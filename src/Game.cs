@@ -132,7 +132,7 @@ public class Game : MonoBehaviour, GameCentre
 
     void UpdateGameVersion()
     {
-        gameVersion.text = "V " + Application.version.ToString();
+        gameVersion.text = "V " + Application.version;
     }
 
     // Update function of unity
@@ -142,7 +142,7 @@ public class Game : MonoBehaviour, GameCentre
         {
             if (EventSystem.current.currentSelectedGameObject != null)
             {
-                if (!EventSystem.current.currentSelectedGameObject.gameObject.GetComponent<InputField>())
+                if (!EventSystem.current.currentSelectedGameObject.GetComponent<InputField>())
                 {
                     DisableInputFields();
                 }
@@ -677,7 +677,6 @@ public class Game : MonoBehaviour, GameCentre
         this.tripleBetWinChips = 0;
         this.totalBetWinChips = 0;
 
-        string tripleResStr = number;
         string doubleResStr = number.Substring(1, 2);
         string singleResStr = number.Substring(2, 1);
         GameObject doubleWon = doubleBetContainer.transform.Find(doubleResStr).gameObject;
@@ -767,7 +766,7 @@ public class Game : MonoBehaviour, GameCentre
         }
 
         /* item won in triple bet field */
-        int tabVal = System.Convert.ToInt32(tripleResStr.Substring(0, 1));
+        int tabVal = System.Convert.ToInt32(number.Substring(0, 1));
         tripleNumberPanelSwitch tripleNumberPanel = tripleBetContainer.GetComponent<tripleNumberPanelSwitch>();
         tripleNumberPanel.Switch(tabVal);
         GameObject triplePanelTab = tripleNumberPanel.GetTabById(tabVal);
@@ -1007,7 +1006,7 @@ public class Game : MonoBehaviour, GameCentre
             roomid = roomid + "TC";
         }
 
-        txtRoomID.text = roomid.ToString();
+        txtRoomID.text = roomid;
     }
 
     public void UpdateTimer(int sec)
@@ -1306,7 +1305,6 @@ public class Game : MonoBehaviour, GameCentre
         }
         int chipsUsed = 0;
         int acceptedNumberCount = 0;
-        ISFSArray betArray = new SFSArray();
         foreach (string item in selectedItems)
         {
             chipsUsed += this.curChip;
@@ -1406,8 +1404,6 @@ public class Game : MonoBehaviour, GameCentre
             try
             {
                 int chipsRequired = 0;
-                // Create the SFSarray to contain our list of bets
-                ISFSArray betArray = new SFSArray();
                 string seat = null;
                 int total = curChip;
 
@@ -1513,12 +1509,7 @@ public class Game : MonoBehaviour, GameCentre
                 UIManager.Instance.UpdateBalance(GameController.Instance.balance);
                 UpdateInPlayChips(inPlay);
 
-                int total = 0;
-
-                total += bet;
-
-
-                UpdateChipsOnSeat(GroupName, total);
+                UpdateChipsOnSeat(GroupName, bet);
 
             }
             catch (Exception e)
@@ -2092,18 +2083,14 @@ public class Game : MonoBehaviour, GameCentre
 
         for (int i = 0; i < dt.Count; i++)
         {
-            string num = dt[i].luckyNo;
             spinHistoryDict.Add(i, dt[i]);
-            string str = num; //Get string representation
         }
 
     }
 
     private string gameID()
     {
-        string gameID = string.Empty;
-        gameID = "TC";
-        return gameID;
+        return "TC";
     }
 
     public void ShowSpinHistory()
@@ -2163,11 +2150,11 @@ public class Game : MonoBehaviour, GameCentre
 
         string temp = luckyNo.Substring(0, 1);
 
-		int outerDigit = int.Parse(temp.ToString());
+		int outerDigit = int.Parse(temp);
 		temp = luckyNo.Substring(1, 1);
-		int midDigit = int.Parse(temp.ToString());
+		int midDigit = int.Parse(temp);
 		temp = luckyNo.Substring(2, 1);
-		int innerDigit = int.Parse(temp.ToString());
+		int innerDigit = int.Parse(temp);
 
         AudioManager.Instance.wheelSpinSound.Play();
 
