@@ -356,28 +356,28 @@ public class GameJoker : MonoBehaviour , GameCentre
     {
         AudioManager.Instance.PlayMusic(Music.BUTTON);
         RandomBet state = GenRandomBet(section, randomChip, OnError);
-        bool showWarning = false;
-        bool partialShow = false;
+        bool anyPlaced = false;
+        bool partial = false;
         switch (state)
         {
             case RandomBet.FULL:
                 {
-                    showWarning = true;
+                    anyPlaced = true;
                     break;
                 }
             case RandomBet.PARTIAL:
                 {
-                    showWarning = true;
-                    partialShow = true;
+                    anyPlaced = true;
+                    partial = true;
                     break;
                 }
             case RandomBet.NONE:
                 {
-                    showWarning = false;
+                    anyPlaced = false;
                     break;
                 }
         }
-        if (!showWarning || partialShow)
+        if (!anyPlaced || partial)
         {
             Debug.Log("show warning");
             UpdateStatusMsg(Constants.NOT_ENOUGH_POINTS);
@@ -410,23 +410,23 @@ public class GameJoker : MonoBehaviour , GameCentre
     }
 
     // Highlight number on table
-    public void HighlightWonNumber(string number,int totalWin,int s,int d,int t)
+    public void HighlightWonNumber(string number,int totalWin,int singleWin,int doubleWin,int tripleWin)
     {
         singleBetWinChips = 0; 
         totalBetWinChips = 0;
-        string outer, inner;
-        outer = number.Substring(0, 1);
-        inner = number.Substring(1, 1);
+        string cardValue, cardSuit;
+        cardValue = number.Substring(0, 1);
+        cardSuit = number.Substring(1, 1);
 
         GameController gamecontroller = GameController.Instance;
 
-        GameObject WinBttn = GameObject.Find(outer + inner);
+        GameObject WinBttn = GameObject.Find(cardValue + cardSuit);
         WinBttn.transform.GetChild(1).
                     GetComponent<SpriteChangeJJ>().currentSprite = winSprite;
         WinBttn.transform.GetChild(1).GetComponent<SpriteChangeJJ>().PlayAnimation();
         totalBetWinChips = totalWin;
-        singleBetWinChips = s;
-        doubleBetWinChips = d;
+        singleBetWinChips = singleWin;
+        doubleBetWinChips = doubleWin;
         if (totalBetWinChips > 0 )
         {
             UpdateStatusMsg(Constants.YOU_WIN);
@@ -436,9 +436,9 @@ public class GameJoker : MonoBehaviour , GameCentre
         }
     }
 
-    public void SwitchSpritePlayWin(bool b)
+    public void SwitchSpritePlayWin(bool won)
     {
-        if(b)
+        if(won)
         {
             playWinWI.sprite = wonPlayWinBG;
             winTxt.color = Color.green;
@@ -478,21 +478,21 @@ public class GameJoker : MonoBehaviour , GameCentre
 
     public void ClearGroupButtonValue()
     {
-        GroupButtonJJ[] arr =
+        GroupButtonJJ[] groupButtons =
             (GroupButtonJJ[])FindObjectsOfType(typeof(GroupButtonJJ));
-        foreach (GroupButtonJJ i in arr)
+        foreach (GroupButtonJJ button in groupButtons)
         {
-              i.clearV();
+              button.clearV();
         }
     }
 
     public void UpdateTotalBalanceGroup()
     {
-        GroupButtonJJ[] arr =
+        GroupButtonJJ[] groupButtons =
             (GroupButtonJJ[])FindObjectsOfType(typeof(GroupButtonJJ));
-        foreach (GroupButtonJJ i in arr)
+        foreach (GroupButtonJJ button in groupButtons)
         {
-            i.UpdateTotalAmount();
+            button.UpdateTotalAmount();
         }
     }
 
@@ -500,9 +500,9 @@ public class GameJoker : MonoBehaviour , GameCentre
     /// Enabling swaps in the BtnEnabled sprite; disabling only sets interactable and leaves the
     /// sprite unchanged.
     /// </summary>
-    public void EnablePlayButton(ButtonType bttonType, bool enable)
+    public void EnablePlayButton(ButtonType buttonType, bool enable)
     {
-        switch (bttonType)
+        switch (buttonType)
         {
             case ButtonType.CLEAR:
                 {
@@ -620,10 +620,10 @@ public class GameJoker : MonoBehaviour , GameCentre
     {
         if(roomid.Length >= 2)
         {
-            int s = roomid.Length / 2;
-            string d = roomid.Substring(0, s);
-            string t = roomid.Substring(s,roomid.Length-s);
-            roomid = d + "JJ" + t;
+            int half = roomid.Length / 2;
+            string firstHalf = roomid.Substring(0, half);
+            string secondHalf = roomid.Substring(half,roomid.Length-half);
+            roomid = firstHalf + "JJ" + secondHalf;
         }
         else
         {
@@ -1072,7 +1072,7 @@ public class GameJoker : MonoBehaviour , GameCentre
 
 
                 ISFSArray betArray = new SFSArray();
-                int netCH = curChip;
+                int seatTotal = curChip;
 
 
                 ValidateMultiBet(section, row, tab, name);
@@ -1100,13 +1100,13 @@ public class GameJoker : MonoBehaviour , GameCentre
                         .childBetValue[int.Parse(button.name.Substring(1, 1))]++;
                     }
 
-                    netCH = curChip;
+                    seatTotal = curChip;
                     if (seatBetDict.ContainsKey(seat))
                     {
-                        netCH += seatBetDict[seat];     //existing bets
+                        seatTotal += seatBetDict[seat];     //existing bets
                     }
-                    UpdateChipsOnSeat(seat, netCH);
-                    this.seatBetDict[seat] = netCH;
+                    UpdateChipsOnSeat(seat, seatTotal);
+                    this.seatBetDict[seat] = seatTotal;
                     netBet += curChip;
                 }
                 GameController.Instance.balance -= netBet;
@@ -1243,14 +1243,14 @@ public class GameJoker : MonoBehaviour , GameCentre
         bets.PutUtfString("cmd", "clrmb");
 
         int chip;
-        int chipsRequired = 0;
+        int returnedChips = 0;
         if (betArray != null && betArray.Count > 0)
         {
             foreach (SFSObject obj in betArray)
             {
                 int bet = obj.GetInt("bet");
                 string seat = obj.GetText("seat");
-                chipsRequired += bet;
+                returnedChips += bet;
                 chip = seatBetDict[seat];
                 chip -= bet;
                 seatBetDict[seat] = chip;
@@ -1259,8 +1259,8 @@ public class GameJoker : MonoBehaviour , GameCentre
         }
 
 
-        GameController.Instance.balance += chipsRequired;
-        inPlay -= chipsRequired;
+        GameController.Instance.balance += returnedChips;
+        inPlay -= returnedChips;
 
         UpdateBalance(GameController.Instance.balance);
         UpdateInPlayChips(inPlay);
@@ -1361,14 +1361,14 @@ public class GameJoker : MonoBehaviour , GameCentre
 
                 List<string> seatList = new List<string>();
 
-                int prevRandBetChips = 0;
+                int currentStakeChips = 0;
                 int betChips = 0;
 
 
                 ValidateRebet();
                 foreach (KeyValuePair<string, int> entry in this.seatBetDict)
                 {
-                    prevRandBetChips += entry.Value;
+                    currentStakeChips += entry.Value;
                     seatList.Add(entry.Key);
                 }
 
@@ -1380,7 +1380,7 @@ public class GameJoker : MonoBehaviour , GameCentre
                 List<string> seatGrpList = new List<string>();
                 foreach (KeyValuePair<string, int> entry in this.groupBetDict)
                 {
-                    prevRandBetChips += entry.Value;
+                    currentStakeChips += entry.Value;
 
                     seatGrpList.Add(entry.Key);
                 }
@@ -1391,8 +1391,8 @@ public class GameJoker : MonoBehaviour , GameCentre
                     UpdateChipsOnSeat(seat, 0);
                 }
 
-                GameController.Instance.balance += prevRandBetChips;
-                inPlay -= prevRandBetChips;
+                GameController.Instance.balance += currentStakeChips;
+                inPlay -= currentStakeChips;
 
                 this.seatBetDict.Clear();
                 this.groupBetDict.Clear();
@@ -1556,8 +1556,8 @@ public class GameJoker : MonoBehaviour , GameCentre
                 else
                     limitExceed = limit;
             }
-            GameObject uiMgr = UIManager.Instance.game;
-            if (uiMgr != null)
+            GameObject game = UIManager.Instance.game;
+            if (game != null)
             {
                 if (chipsRequired > GameController.Instance.balance)
                 {
@@ -1804,16 +1804,16 @@ public class GameJoker : MonoBehaviour , GameCentre
     /// </summary>
     private void OnUndo(string seatNo,int chip)
     {
-        int seatV = seatNo.Length;
-        if (seatV == 3)
+        int seatLength = seatNo.Length;
+        if (seatLength == 3)
         {
             string compareRange_a = Convert.ToString(Math.Floor(Convert.ToInt32(seatNo) / 100f) * 100);
             int selectedTabNumber = Convert.ToInt32(seatNo.Substring(0, 1));
-            tripleNumberPanelSwitch system = GameObject.Find("RightPanel").GetComponent<tripleNumberPanelSwitch>();
-            GameObject sysA = system.GetTabById(selectedTabNumber);
+            tripleNumberPanelSwitch tabSwitch = GameObject.Find("RightPanel").GetComponent<tripleNumberPanelSwitch>();
+            GameObject tab = tabSwitch.GetTabById(selectedTabNumber);
 
-            UISetup seatA = sysA.transform.Find("InnerFrame/" + seatNo).GetComponent<UISetup>();
-            seatA.OnUndo(chip);
+            UISetup seat = tab.transform.Find("InnerFrame/" + seatNo).GetComponent<UISetup>();
+            seat.OnUndo(chip);
 
         }
         else
@@ -1876,11 +1876,11 @@ public class GameJoker : MonoBehaviour , GameCentre
     /// <summary>
     /// Keys run from 0 in list order, and the key is the history slot each entry is drawn in.
     /// </summary>
-    private void UpdateSpinHistory(List<SpinHistory> dt)
+    private void UpdateSpinHistory(List<SpinHistory> spinHistory)
     {
         spinHistoryDict.Clear();
         int count = 0;
-        foreach (SpinHistory sh in dt)
+        foreach (SpinHistory sh in spinHistory)
         {
 
             string luckyNo = sh.luckyNo;
@@ -1904,8 +1904,8 @@ public class GameJoker : MonoBehaviour , GameCentre
     foreach (KeyValuePair<int, SpinHistory> entry in spinHistoryDict)
     {
       luckyNo = entry.Value.luckyNo;
-      int btrSpin = entry.Value.bonusSpin;
-      UpdateGamePlayHistory(entry.Key, luckyNo, btrSpin);
+      int bonus = entry.Value.bonusSpin;
+      UpdateGamePlayHistory(entry.Key, luckyNo, bonus);
     }
   }
 
@@ -1918,72 +1918,72 @@ public class GameJoker : MonoBehaviour , GameCentre
     public void StartWheelRotation(string luckyNo, int totalWon, int singleW, int doubleW, int tripleW)
     {
         wheel.GetComponent<WheelJJ>().CancelTweens();
-        string outer;
-        outer = luckyNo.Substring(0, 1);
-        Debug.Log("c1:" + outer);
-        int c1 = int.Parse(outer.ToString());
+        string digit;
+        digit = luckyNo.Substring(0, 1);
+        Debug.Log("c1:" + digit);
+        int outerSegment = int.Parse(digit.ToString());
         
-        outer = luckyNo.Substring(1, 1);
-        int c2 = int.Parse(outer.ToString());
+        digit = luckyNo.Substring(1, 1);
+        int midSegment = int.Parse(digit.ToString());
 
-        int c3 = int.Parse(outer.ToString());
+        int c3 = int.Parse(digit.ToString());
 
         AudioManager.Instance.wheelSpinSound.Play();
         UpdateResult(string.Empty);
         
-        switch (c1)
+        switch (outerSegment)
         {
             case 0:
             case 3:
             case 6:
             case 9:
-                c1 = 0;
+                outerSegment = 0;
                 break;
 
             case 1:
             case 4:
             case 7:
-                c1 = 1;
+                outerSegment = 1;
                 break;
 
             case 2:
             case 5:
             case 8:
-                c1 = 2;
+                outerSegment = 2;
                 break;
 
         }
 
-        switch (c2)
+        switch (midSegment)
         {
             case 0:
             case 4:
             case 8:
-                c2 = 0;
+                midSegment = 0;
                 break;
 
             case 1:
             case 5:
             case 9:
-                c2 = 1;
+                midSegment = 1;
                 break;
 
             case 2:
             case 6:
-                c2 = 2;
+                midSegment = 2;
                 break;
 
             case 3:
             case 7:
-                c2 = 3;
+                midSegment = 3;
                 break;
 
         }
 
         spinScriptCS0.temp = int.Parse(luckyNo.Substring(0, 1));
         spinScriptCS1.temp = int.Parse(luckyNo.Substring(1, 1));
-        spinScriptCS0.startRotation(c1.ToString(), 1);
-        spinScriptCS1.startRotation(c2.ToString(), 2);
+        spinScriptCS0.startRotation(outerSegment.ToString(), 1);
+        spinScriptCS1.startRotation(midSegment.ToString(), 2);
         wheel.GetComponent<WheelJJ>().StartCenterWheelRotation("2xAnim");
         StartCoroutine(Highlight(luckyNo, string.Empty, string.Empty, totalWon, singleW, doubleW, tripleW));
     }
@@ -1994,11 +1994,11 @@ public class GameJoker : MonoBehaviour , GameCentre
   /// 3 s after that. Coins are thrown when totalWon is 900 or more. History is refreshed last so
   /// the new result never shows before the wheel stops.
   /// </summary>
-  IEnumerator Highlight(string outer,string mid,string inner, int totalWon, int s, int d, int t)
+  IEnumerator Highlight(string luckyNo,string mid,string inner, int totalWon, int singleWin, int doubleWin, int tripleWin)
   {
       yield return new WaitForSeconds(5f);
     highlight.SetActive(true);
-    ShowResultTxt(outer + mid);
+    ShowResultTxt(luckyNo + mid);
     yield return new WaitForSeconds(1f);
     ScalePowerModeOnSpin();
     if (totalWon > 0) {
@@ -2010,7 +2010,7 @@ public class GameJoker : MonoBehaviour , GameCentre
     if (totalWon > 0) {
       highlight.GetComponent<HighLightJJ>().HighLightBG.SetActive(true);
     }
-    HighlightWonNumber(outer + mid + inner, totalWon, s, d, t);
+    HighlightWonNumber(luckyNo + mid + inner, totalWon, singleWin, doubleWin, tripleWin);
     wheel.GetComponent<WheelJJ>().StopCenterWheelRotation("wheelinneranimationidle");
     if (totalWon >= 900)
     {
@@ -2077,16 +2077,16 @@ public class GameJoker : MonoBehaviour , GameCentre
     }
 
     //Disable the Play Buttons
-    public void DisablePlay(bool enable)
+    public void DisablePlay(bool disable)
     {
         foreach (ButtonJJ bttn in betButtons)
         {
-            bttn.clearPlay(enable);
+            bttn.clearPlay(disable);
         }
 
         foreach (GroupButtonJJ bttn in grpBetButtons)
         {
-            bttn.clearPlay(enable);
+            bttn.clearPlay(disable);
         }
     }
 
