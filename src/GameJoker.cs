@@ -418,8 +418,6 @@ public class GameJoker : MonoBehaviour , GameCentre
         cardValue = number.Substring(0, 1);
         cardSuit = number.Substring(1, 1);
 
-        GameController gamecontroller = GameController.Instance;
-
         GameObject WinBttn = GameObject.Find(cardValue + cardSuit);
         WinBttn.transform.GetChild(1).
                     GetComponent<SpriteChangeJJ>().currentSprite = winSprite;
@@ -745,8 +743,7 @@ public class GameJoker : MonoBehaviour , GameCentre
     public void ValidateSingleBet(int bet, string seat, bool Group = false)
     {
         int totalBets = bet;
-        int chips = GameController.Instance.balance;
-        if (totalBets > chips)
+        if (totalBets > GameController.Instance.balance)
         {
             throw new NotEnoughCoinsException();
         }
@@ -1211,7 +1208,6 @@ public class GameJoker : MonoBehaviour , GameCentre
             try
             {
             
-                int currentBet = curChip;
                 ValidateSingleBet(curChip, seat, true);
                 inPlay += curChip;
                 GameController.Instance.balance -= curChip;
@@ -1223,7 +1219,7 @@ public class GameJoker : MonoBehaviour , GameCentre
                     netBetChips = groupBetDict[seat];
                     Debug.Log(netBetChips + " c");
                 }
-                netBetChips += currentBet;
+                netBetChips += curChip;
                 groupBetDict[seat] = netBetChips;
                 UpdateChipsOnSeat(GroupName, netBetChips);
             }
@@ -1884,7 +1880,6 @@ public class GameJoker : MonoBehaviour , GameCentre
         {
 
             string luckyNo = sh.luckyNo;
-            int btrSpin = sh.bonusSpin;
             spinHistoryDict.Add(count, sh);
             count++;
         }
@@ -1893,10 +1888,7 @@ public class GameJoker : MonoBehaviour , GameCentre
 
     private string gameID()
     {
-        string gameid = string.Empty;
-        gameid = "JJ";
-
-        return gameid;
+        return "JJ";
     }
 
     public void ShowSpinHistory() {
@@ -1921,12 +1913,10 @@ public class GameJoker : MonoBehaviour , GameCentre
         string digit;
         digit = luckyNo.Substring(0, 1);
         Debug.Log("c1:" + digit);
-        int outerSegment = int.Parse(digit.ToString());
+        int outerSegment = int.Parse(digit);
         
         digit = luckyNo.Substring(1, 1);
-        int midSegment = int.Parse(digit.ToString());
-
-        int c3 = int.Parse(digit.ToString());
+        int midSegment = int.Parse(digit);
 
         AudioManager.Instance.wheelSpinSound.Play();
         UpdateResult(string.Empty);
@@ -2238,11 +2228,10 @@ public class GameJoker : MonoBehaviour , GameCentre
             // result without animation.
             if (count == 0)
             {
-                int c1 = Convert.ToInt32(luckyNo.Substring(0,1));
-                    int c2 = Convert.ToInt32(luckyNo.Substring(1, 1));
-                int c3 = Convert.ToInt32(luckyNo.Substring(0, 1));
-                spinScriptCS0.temp = c1;
-                    spinScriptCS1.temp = c2;
+                int outerDigit = Convert.ToInt32(luckyNo.Substring(0,1));
+                    int midDigit = Convert.ToInt32(luckyNo.Substring(1, 1));
+                spinScriptCS0.temp = outerDigit;
+                    spinScriptCS1.temp = midDigit;
                     spinScriptCS0.startRotationImmediate(luckyNo.Substring(0, 1), 1);
                     spinScriptCS1.startRotationImmediate(luckyNo.Substring(1, 1), 2);
             }
