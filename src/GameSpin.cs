@@ -307,11 +307,11 @@ public class GameSpin : MonoBehaviour, GameCentre
     public void RandBet(int section, int randomChip, Button button)
     {
         AudioManager.Instance.PlayMusic(Music.BUTTON);
-        RandomBet rands = GenRandomBet(section, randomChip, OnError);
+        RandomBet betResult = GenRandomBet(section, randomChip, OnError);
         bool qualified = false;
         bool partiallyQualified = false;
 
-        switch (rands)
+        switch (betResult)
         {
             case RandomBet.FULL:
                 qualified = true;
@@ -375,38 +375,38 @@ public class GameSpin : MonoBehaviour, GameCentre
             {
                 color = color == string.Empty ? "red" : string.Empty;
             }
-            var ns = GameObject.Instantiate(singleBetSlotPrefab);
+            var slot = GameObject.Instantiate(singleBetSlotPrefab);
 
-            ns.GetComponent<Animator>().enabled = false;
-            ns.GetComponent<Outline>().enabled = false;
-	    ns.GetComponent<Button_STW>().DisableInputField();
+            slot.GetComponent<Animator>().enabled = false;
+            slot.GetComponent<Outline>().enabled = false;
+	    slot.GetComponent<Button_STW>().DisableInputField();
 
             // SetParent keeps world scale by default, so local scale is reset to 1 after
             // parenting.
-            ns.transform.SetParent(singleBetContainer.transform);
-            ns.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+            slot.transform.SetParent(singleBetContainer.transform);
+            slot.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
 
-            ns.transform.GetChild(0).GetComponent<Text>().text = i.ToString();
-            ns.transform.GetChild(0).GetComponent<Outline>().enabled = false;
+            slot.transform.GetChild(0).GetComponent<Text>().text = i.ToString();
+            slot.transform.GetChild(0).GetComponent<Outline>().enabled = false;
 
             // The name is the seat number; transform.Find and the "BetContainer/" paths look slots
             // up by it.
-            ns.name = i.ToString();
+            slot.name = i.ToString();
         }
 
         //zero
-        var nszero = GameObject.Instantiate(singleBetSlotPrefab);
+        var zeroSlot = GameObject.Instantiate(singleBetSlotPrefab);
 
-        nszero.transform.SetParent(singleBetContainer.transform);
-        nszero.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+        zeroSlot.transform.SetParent(singleBetContainer.transform);
+        zeroSlot.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
 
-        nszero.GetComponent<Animator>().enabled = false;
-        nszero.GetComponent<Outline>().enabled = false;
-	    nszero.GetComponent<Button_STW>().DisableInputField();
-        nszero.transform.GetChild(0).GetComponent<Text>().text = 0.ToString();
-        nszero.transform.GetChild(0).GetComponent<Outline>().enabled = false;
+        zeroSlot.GetComponent<Animator>().enabled = false;
+        zeroSlot.GetComponent<Outline>().enabled = false;
+	    zeroSlot.GetComponent<Button_STW>().DisableInputField();
+        zeroSlot.transform.GetChild(0).GetComponent<Text>().text = 0.ToString();
+        zeroSlot.transform.GetChild(0).GetComponent<Outline>().enabled = false;
 
-        nszero.name = 0.ToString();
+        zeroSlot.name = 0.ToString();
     }
 
     public GameObject GetSeatBySeatNo(string seatNo)
@@ -415,18 +415,18 @@ public class GameSpin : MonoBehaviour, GameCentre
     }
 
     /// <summary>
-    /// Only the single-bet win s is used. It is stored before Highlight reads singleBetWinChips for
-    /// the coin effect. number must name a child of singleBetContainer.
+    /// Only singleWin, the single-bet win, is used. It is stored before Highlight reads
+    /// singleBetWinChips for the coin effect. number must name a child of singleBetContainer.
     /// </summary>
-    public void HighlightWonNumber(string number, int totalWin, int s, int d, int t)
+    public void HighlightWonNumber(string number, int totalWin, int singleWin, int doubleWin, int tripleWin)
     {
         singleBetWinChips = 0;
 
         string seatNo = number;
-        GameObject bet = singleBetContainer.transform.Find(seatNo).gameObject;
+        GameObject wonSeat = singleBetContainer.transform.Find(seatNo).gameObject;
         GameController gameCtrl = GameController.Instance;
 
-        singleBetWinChips = s;
+        singleBetWinChips = singleWin;
         if (singleBetWinChips > 0)
         {
             UpdateStatusMsg(Constants.YOU_WIN);
@@ -438,11 +438,11 @@ public class GameSpin : MonoBehaviour, GameCentre
     /// One second after the winner is marked, plays the win sound for wins below 900, then opens
     /// the win dialog.
     /// </summary>
-    IEnumerator winHighLight(int bet)
+    IEnumerator winHighLight(int winChips)
     {
         yield return new WaitForSeconds(1);
 
-        if (bet < 900)
+        if (winChips < 900)
         {
             AudioManager.Instance.PlayEffects(Effects.WIN);
         }
@@ -465,7 +465,7 @@ public class GameSpin : MonoBehaviour, GameCentre
         Invoke("CloseWinDialog", 5.5f);
     }
 
-    IEnumerator test(GameObject panelTab, string number, bool tripleBetWon)
+    IEnumerator HighlightTripleWon(GameObject panelTab, string number, bool tripleBetWon)
     {
         yield return new WaitForSeconds(.5f);
 
@@ -482,9 +482,9 @@ public class GameSpin : MonoBehaviour, GameCentre
     /// Enabling swaps in btnEnabled. Disabling only blocks clicks and leaves the sprite as it is.
     /// Info has no sprite change.
     /// </summary>
-    public void EnablePlayButton(ButtonType bttonType, bool enable)
+    public void EnablePlayButton(ButtonType buttonType, bool enable)
     {
-        switch (bttonType)
+        switch (buttonType)
         {
             case ButtonType.CLEAR:
                 if (enable)
@@ -691,12 +691,12 @@ public class GameSpin : MonoBehaviour, GameCentre
     {
         if (txtTimer != null)
         {
-            int min = (int)Mathf.Floor(sec / 60);
-            int m = (int)Mathf.Floor((sec % 60));
+            int minutes = (int)Mathf.Floor(sec / 60);
+            int seconds = (int)Mathf.Floor((sec % 60));
 
-            string min1 = min.ToString("00");
-            string sec2 = m.ToString("00");
-            txtTimer.text = min1 + ":" + sec2;
+            string minText = minutes.ToString("00");
+            string secText = seconds.ToString("00");
+            txtTimer.text = minText + ":" + secText;
             UpdateTimerBar((float)sec / 90f);
         }
     }
@@ -932,12 +932,12 @@ public class GameSpin : MonoBehaviour, GameCentre
     {
         List<string> seatList = null;
         List<string> selectedSeatList = new List<string>();
-        int prevIndex = 0;
-        int nextIndex = 0;
+        int startIndex = 0;
+        int endIndex = 0;
         if (section == 2)
         {
-            prevIndex = 0;
-            nextIndex = GameController.Instance.section2Slots.Count;
+            startIndex = 0;
+            endIndex = GameController.Instance.section2Slots.Count;
 
             seatList = new List<string>(GameController.Instance.section2Slots);
         }
@@ -945,11 +945,11 @@ public class GameSpin : MonoBehaviour, GameCentre
         {
             // Section 3 covers one tab of 100 entries from section3Slots; tab 2 covers indexes 200
             // to 299.
-            prevIndex = tripleBetTabIndex * 100;
-            nextIndex = (tripleBetTabIndex + 1) * 100;
+            startIndex = tripleBetTabIndex * 100;
+            endIndex = (tripleBetTabIndex + 1) * 100;
 
             seatList = new List<string>();
-            for (int i = prevIndex; i < nextIndex; i++)
+            for (int i = startIndex; i < endIndex; i++)
             {
                 seatList.Add(GameController.Instance.section3Slots[i].ToString());
             }
@@ -1476,13 +1476,13 @@ public class GameSpin : MonoBehaviour, GameCentre
                 }
                 Debug.Log(validSeat.Count + " chipsRequired after: " + chipsRequired);
 
-                int totalRechargeNumber = 0;
-                bool maxlimit = false;
+                int addedChips = 0;
+                bool limitReached = false;
 
 
                 foreach (string seat in validSeat)
                 {
-                    bool validDoubled = false;
+                    bool overLimit = false;
                     int currBetOnSeat = 0;
                     
                     if (seatBetDict.ContainsKey(seat))
@@ -1498,35 +1498,35 @@ public class GameSpin : MonoBehaviour, GameCentre
                         case 1:
                             if ( doubledChips > GameController.Instance.singleBetLimit)
                             {
-                                validDoubled = true;
+                                overLimit = true;
                             }
                              break;
                         case 2:
                             if (doubledChips > GameController.Instance.doubleBetLimit)
                             {
-                                validDoubled = true;
+                                overLimit = true;
                             }
                             break;
                         case 3:
                             if (doubledChips > GameController.Instance.tripleBetLimit)
                             {
-                                validDoubled = true;
+                                overLimit = true;
                             }
                             break;
                     }
 
-                    Debug.Log("limit : " + validDoubled);
+                    Debug.Log("limit : " + overLimit);
                     // A seat is doubled only when its doubled stake stays within the limit for its
                     // seat length. Otherwise it keeps its stake and the max-limit message is
                     // shown.
-                    if (!validDoubled)
+                    if (!overLimit)
                     {
                         UpdateChipsOnSeat(seat, doubledChips);
                         seatBetDict[seat] = doubledChips;
-                        totalRechargeNumber += currBetOnSeat;
+                        addedChips += currBetOnSeat;
                     }
                     else{
-                        maxlimit = validDoubled;
+                        limitReached = overLimit;
                     }
                 }
 
@@ -1535,14 +1535,14 @@ public class GameSpin : MonoBehaviour, GameCentre
                     UpdateStatusMsg(Constants.NOT_ENOUGH_POINTS);
                 }
 
-                if(maxlimit)
+                if(limitReached)
                 {
                     UpdateStatusMsg(Constants.MAX_LIMIT_REACHED);
                 }
 
                 // Only the added half of each doubled seat is charged.
-                GameController.Instance.balance -= totalRechargeNumber;
-                inPlay += totalRechargeNumber;
+                GameController.Instance.balance -= addedChips;
+                inPlay += addedChips;
 
                 UpdateBalance(GameController.Instance.balance);
                 UpdateInPlayChips(inPlay);
@@ -1650,23 +1650,23 @@ public class GameSpin : MonoBehaviour, GameCentre
             List<string> seatList = null;
             List<string> selectedSeatList = new List<string>();
             List<string> prevBetSeat = new List<string>();
-            int prevIndex = 0;
-            int nextIndex = 0;
+            int startIndex = 0;
+            int endIndex = 0;
 
             if(section == 2)
             {
-                prevIndex = 0;
-                nextIndex = GameController.Instance.section2Slots.Count;
+                startIndex = 0;
+                endIndex = GameController.Instance.section2Slots.Count;
 
                 seatList = new List<string>(GameController.Instance.section2Slots);
             }     
             else if (section == 3)
             {
-                prevIndex = tripleBetTabIndex * 100;
-                nextIndex = (tripleBetTabIndex + 1) * 100;
+                startIndex = tripleBetTabIndex * 100;
+                endIndex = (tripleBetTabIndex + 1) * 100;
 
                 seatList = new List<string>();
-                for (int i = prevIndex; i < nextIndex; i++)
+                for (int i = startIndex; i < endIndex; i++)
                 {
                     seatList.Add(GameController.Instance.section3Slots[i].ToString());                    
                 }
@@ -1901,23 +1901,19 @@ public class GameSpin : MonoBehaviour, GameCentre
     {
         wheel.GetComponent<WheelSTW>().CancelTweens();
 
-        string lucky = luckyNo;
-
-        int inn = int.Parse(lucky);
-        int mi = int.Parse(lucky);
-        int ou = int.Parse(lucky);
+        int luckyDigit = int.Parse(luckyNo);
 
         AudioManager.Instance.wheelSpinSound.Play();
 
         Result.text = " ";
-        spinScriptCS3.temp = ou;
+        spinScriptCS3.temp = luckyDigit;
 
-        ShowResultTxt(lucky);
+        ShowResultTxt(luckyNo);
 
-        spinScriptCS3.startRotation(ou.ToString(), 3);
+        spinScriptCS3.startRotation(luckyDigit.ToString(), 3);
 
         wheel.GetComponent<WheelSTW>().StartCenterWheelRotation("2xAnim");
-        StartCoroutine(Highlight(string.Empty, string.Empty, inn.ToString(), totalWon, singleW, doubleW, tripleW));
+        StartCoroutine(Highlight(string.Empty, string.Empty, luckyDigit.ToString(), totalWon, singleW, doubleW, tripleW));
 
     }
 
@@ -1925,7 +1921,7 @@ public class GameSpin : MonoBehaviour, GameCentre
     /// Timeline from the start of the spin: highlight shown at 5 s, power mode scaled at 6 s,
     /// winner marked and win label shown at 10 s, highlight stopped at 16 s.
     /// </summary>
-    private IEnumerator Highlight(string outer, string mid, string inner, int totalWon, int s, int d, int t)
+    private IEnumerator Highlight(string outer, string mid, string inner, int totalWon, int singleWin, int doubleWin, int tripleWin)
     {
         yield return new WaitForSeconds(5f);
         highlight.SetActive(true);
@@ -1942,7 +1938,7 @@ public class GameSpin : MonoBehaviour, GameCentre
         highlight.GetComponent<HighlightSTW>().PlayHighlightAnim();
         highlight.GetComponent<HighlightSTW>().HighLightBG.SetActive(true);
 
-        HighlightWonNumber(outer + mid + inner, totalWon, s, d, t);
+        HighlightWonNumber(outer + mid + inner, totalWon, singleWin, doubleWin, tripleWin);
         
         // Wins of 900 or more throw coins. winHighLight plays the win sound only below 900, so the
         // two never play together.
@@ -1970,14 +1966,14 @@ public class GameSpin : MonoBehaviour, GameCentre
         Result.gameObject.SetActive(false);
         wheel.GetComponent<WheelSTW>().powerSpinImg.gameObject.SetActive(false);
         Result.text = number;
-        StartCoroutine(res());
+        StartCoroutine(RevealResult());
     }
 
     /// <summary>
     /// The realtime wait ignores time scale. Eight seconds after the spin starts, the table is
     /// cleared and the result text is set to zero scale, then grown back over 0.3 seconds.
     /// </summary>
-    IEnumerator res()
+    IEnumerator RevealResult()
     {
         yield return new WaitForSecondsRealtime(8f);
 
@@ -2027,18 +2023,18 @@ public class GameSpin : MonoBehaviour, GameCentre
     /// </summary>
     public void ClrAction()
     {
-        int oddValue = 0;
+        int totalChips = 0;
         foreach (Button_STW btn in betButtons)
         {
             btn.clear();
 
             if (seatBetDict.ContainsKey(btn.seat))
             {
-                oddValue += seatBetDict[btn.seat];
+                totalChips += seatBetDict[btn.seat];
             }
         }
 
-        if(oddValue <= 0 )
+        if(totalChips <= 0 )
         {
             EnablePlayButton(ButtonType.CLEAR, false);
             EnablePlayButton(ButtonType.DOUBLE, false);
