@@ -422,9 +422,7 @@ public class GameSpin : MonoBehaviour, GameCentre
     {
         singleBetWinChips = 0;
 
-        string seatNo = number;
-        GameObject wonSeat = singleBetContainer.transform.Find(seatNo).gameObject;
-        GameController gameCtrl = GameController.Instance;
+        GameObject wonSeat = singleBetContainer.transform.Find(number).gameObject;
 
         singleBetWinChips = singleWin;
         if (singleBetWinChips > 0)
@@ -470,7 +468,6 @@ public class GameSpin : MonoBehaviour, GameCentre
         yield return new WaitForSeconds(.5f);
 
         GameObject seatObj = panelTab.transform.Find("InnerFrame").Find(number).gameObject;
-        GameController gameCtrl = GameController.Instance;
     }
 
     public void CloseWinDialog()
@@ -697,7 +694,7 @@ public class GameSpin : MonoBehaviour, GameCentre
             string minText = minutes.ToString("00");
             string secText = seconds.ToString("00");
             txtTimer.text = minText + ":" + secText;
-            UpdateTimerBar((float)sec / 90f);
+            UpdateTimerBar(sec / 90f);
         }
     }
 
@@ -910,10 +907,9 @@ public class GameSpin : MonoBehaviour, GameCentre
         // on to SendBetArrayRequest.
         foreach (string seat in validSeat)
         {
-            int bet = curChip;
             try
             {
-                ValidateSingleBet(bet, seat);
+                ValidateSingleBet(curChip, seat);
             }
             catch (Exception e)
             {
@@ -979,7 +975,6 @@ public class GameSpin : MonoBehaviour, GameCentre
 
         int chipsRequired = 0;
         int validBetNumber = 0;
-        ISFSArray betArray = new SFSArray();
 
         foreach (string seat in selectedSeatList)
         {
@@ -1006,13 +1001,11 @@ public class GameSpin : MonoBehaviour, GameCentre
         int sum = 0;
         foreach (KeyValuePair<string, int> kv in seatBetDict)
         {
-            int bet = kv.Value;
-            sum += bet;
+            sum += kv.Value;
         }
         int rebetSum = 0;
         foreach (KeyValuePair<string, int> kv in previousBet)
         {
-            int bet = kv.Value;
             rebetSum += kv.Value;
         }
         if (rebetSum > GameController.Instance.balance + sum)
@@ -1113,7 +1106,6 @@ public class GameSpin : MonoBehaviour, GameCentre
             try
             {
                 int totalRequiredChips = 0;
-                ISFSArray betarray = new SFSArray();
                 string seat = null;
                 int bet = curChip;
 
@@ -1649,7 +1641,6 @@ public class GameSpin : MonoBehaviour, GameCentre
 
             List<string> seatList = null;
             List<string> selectedSeatList = new List<string>();
-            List<string> prevBetSeat = new List<string>();
             int startIndex = 0;
             int endIndex = 0;
 
@@ -1775,9 +1766,7 @@ public class GameSpin : MonoBehaviour, GameCentre
     /// </summary>
     private void OnUndo(string seatNo, int chip)
     {
-        int SeatNumberLength = seatNo.Length;
-
-        if (SeatNumberLength == 3)
+        if (seatNo.Length == 3)
         {
             string tabNo = System.Convert.ToString(Math.Floor(System.Convert.ToInt32(seatNo) / 100f) * 100f);
             int tabInt = System.Convert.ToInt32(seatNo.Substring(0, 1));
@@ -1824,8 +1813,6 @@ public class GameSpin : MonoBehaviour, GameCentre
         int i = 0;
         foreach (SpinHistory s in dt)
         {
-            string luckyno = s.luckyNo;
-            int bonus = s.bonusSpin;
             spinHistoryDict.Add(i, s);
             i++;
         }
@@ -1833,9 +1820,7 @@ public class GameSpin : MonoBehaviour, GameCentre
 
     private string gameID()
     {
-        string id = "";
-            id = "SW";
-        return id;
+        return "SW";
     }
 
     /// <summary>
@@ -1868,9 +1853,8 @@ public class GameSpin : MonoBehaviour, GameCentre
         UpdateInPlayChips(dt.GetInt("inplay"));
 
         seatBetDict[seatno] = bet;
-        int SeatNumberLength = seatno.Length;
 
-        if (SeatNumberLength == 3)
+        if (seatno.Length == 3)
         {
             string tabNo = System.Convert.ToString(Math.Floor(System.Convert.ToInt32(seatno) / 100f) * 100f);
             int tabInt = System.Convert.ToInt32(seatno.Substring(0, 1));
