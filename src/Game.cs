@@ -2160,9 +2160,9 @@ public class Game : MonoBehaviour, GameCentre
 
         Result.text = " ";
 
-		spinScriptCS.temp = outerDigit;
-		spinScriptCS2.temp = midDigit;
-		spinScriptCS3.temp = innerDigit;
+		spinScriptCS.drawnDigit = outerDigit;
+		spinScriptCS2.drawnDigit = midDigit;
+		spinScriptCS3.drawnDigit = innerDigit;
         ShowResultTxt(luckyNo);
         spinScriptCS.startRotation(outerDigit.ToString(), 1);           //highlight
 		spinScriptCS2.startRotation(midDigit.ToString(), 2);
@@ -2375,9 +2375,9 @@ public class Game : MonoBehaviour, GameCentre
 				int midDigit = System.Convert.ToInt32(num.Substring(1, 1));
 				int innerDigit = System.Convert.ToInt32(num.Substring(2, 1));
 
-				spinScriptCS.temp = outerDigit;
-				spinScriptCS2.temp = midDigit;
-				spinScriptCS3.temp = innerDigit;
+				spinScriptCS.drawnDigit = outerDigit;
+				spinScriptCS2.drawnDigit = midDigit;
+				spinScriptCS3.drawnDigit = innerDigit;
 				spinScriptCS.startRotationImmediate(num.Substring(0, 1), 1);           //highlight
 				spinScriptCS2.startRotationImmediate(num.Substring(1, 1), 2);
 				spinScriptCS3.startRotationImmediate(num.Substring(2, 1), 3);

@@ -1970,8 +1970,8 @@ public class GameJoker : MonoBehaviour , GameCentre
 
         }
 
-        spinScriptCS0.temp = int.Parse(luckyNo.Substring(0, 1));
-        spinScriptCS1.temp = int.Parse(luckyNo.Substring(1, 1));
+        spinScriptCS0.drawnDigit = int.Parse(luckyNo.Substring(0, 1));
+        spinScriptCS1.drawnDigit = int.Parse(luckyNo.Substring(1, 1));
         spinScriptCS0.startRotation(outerSegment.ToString(), 1);
         spinScriptCS1.startRotation(midSegment.ToString(), 2);
         wheel.GetComponent<WheelJJ>().StartCenterWheelRotation("2xAnim");
@@ -2230,8 +2230,8 @@ public class GameJoker : MonoBehaviour , GameCentre
             {
                 int outerDigit = Convert.ToInt32(luckyNo.Substring(0,1));
                     int midDigit = Convert.ToInt32(luckyNo.Substring(1, 1));
-                spinScriptCS0.temp = outerDigit;
-                    spinScriptCS1.temp = midDigit;
+                spinScriptCS0.drawnDigit = outerDigit;
+                    spinScriptCS1.drawnDigit = midDigit;
                     spinScriptCS0.startRotationImmediate(luckyNo.Substring(0, 1), 1);
                     spinScriptCS1.startRotationImmediate(luckyNo.Substring(1, 1), 2);
             }

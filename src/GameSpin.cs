@@ -1890,7 +1890,7 @@ public class GameSpin : MonoBehaviour, GameCentre
         AudioManager.Instance.wheelSpinSound.Play();
 
         Result.text = " ";
-        spinScriptCS3.temp = luckyDigit;
+        spinScriptCS3.drawnDigit = luckyDigit;
 
         ShowResultTxt(luckyNo);
 
@@ -2125,7 +2125,7 @@ public class GameSpin : MonoBehaviour, GameCentre
             if (i == 0)
             {
                 int val = Convert.ToInt32(luckyno);
-                spinScriptCS3.temp = val;
+                spinScriptCS3.drawnDigit = val;
                 spinScriptCS3.startRotationImmediate(luckyno, 3);
             }
             i++;

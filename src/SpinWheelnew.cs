@@ -11,7 +11,7 @@ public class SpinWheelnew : MonoBehaviour
     /// <summary>
     /// The digit the game drew for this wheel, set before it spins.
     /// </summary>
-    public int temp;
+    public int drawnDigit;
     public int sectors = 10;
 
     private float angle;
