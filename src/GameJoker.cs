@@ -1980,9 +1980,9 @@ public class GameJoker : MonoBehaviour , GameCentre
 
   /// <summary>
   /// From the start of the spin: at 5 s the highlight appears; at 6 s the power mode scales; at 8 s
-  /// both the result cards (delayed 3 s by resJJ) and the winning button show; the win dialog opens
-  /// 3 s after that. Coins are thrown when totalWon is 900 or more. History is refreshed last so
-  /// the new result never shows before the wheel stops.
+  /// both the result cards (delayed 3 s by ShowResultCards) and the winning button show; the win
+  /// dialog opens 3 s after that. Coins are thrown when totalWon is 900 or more. History is
+  /// refreshed last so the new result never shows before the wheel stops.
   /// </summary>
   IEnumerator Highlight(string luckyNo,string mid,string inner, int totalWon, int singleWin, int doubleWin, int tripleWin)
   {
@@ -2013,16 +2013,16 @@ public class GameJoker : MonoBehaviour , GameCentre
 
   void ShowResultTxt(String number)
   {
-    StartCoroutine(resJJ(number));
+    StartCoroutine(ShowResultCards(number));
   }
 
-  IEnumerator resJJ(string number)
+  IEnumerator ShowResultCards(string number)
   {
     yield return new WaitForSeconds(3f);
     UpdateResult(number);
   }
   
-	IEnumerator res()
+	IEnumerator RevealResult()
 	{
     yield return new WaitForSecondsRealtime(8f);
     AudioManager.Instance.wheelSpinSound.Stop();
