@@ -241,7 +241,7 @@ public class JobTests : ClientTest
         Do("type PasswordField pw");
         Key(KeyCode.Return);
         Until(delegate { return Active("Lobby"); }, 5, "lobby");
-
+        Wait(0.1);
         Do("click TC1Tile");
         Until(delegate { return Active("Game90/RoomIdTxt") && Text("Game90/RoomIdTxt") != ""; }, 5, "Game90 init");
         Do("click Chips/Chip10");
