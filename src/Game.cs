@@ -1074,6 +1074,19 @@ public class Game : MonoBehaviour, GameCentre
         }
     }
 
+    /// <summary>
+    /// Stops the countdown still running, if any, and starts a new one, so only one ticks.
+    /// </summary>
+    void RestartCountdown()
+    {
+        if (countdown != null)
+        {
+            StopCoroutine(countdown);
+        }
+        countdown = StartCountdown();
+        StartCoroutine(countdown);
+    }
+
     public IEnumerator StartCountdown()
     {
         while (gameTime > 0 && (gameState == GameState.COUNTDOWN || gameState == GameState.STOP_BETTING))
@@ -2409,12 +2422,7 @@ public class Game : MonoBehaviour, GameCentre
 
         ShowPowerModeBeforeSpin();
             
-        if (countdown != null)
-        {
-            StopCoroutine(countdown);
-        }
-        countdown = StartCountdown();
-        StartCoroutine(countdown);
+        RestartCountdown();
 
 
 
@@ -2514,12 +2522,7 @@ public class Game : MonoBehaviour, GameCentre
         CloseWinDialog();
         UpdateInPlayChips(inPlay);
 
-        if (countdown != null)
-        {
-            StopCoroutine(countdown);
-        }
-        countdown = StartCountdown();
-        StartCoroutine(countdown);
+        RestartCountdown();
 
     }
 

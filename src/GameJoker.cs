@@ -684,6 +684,19 @@ public class GameJoker : MonoBehaviour , GameCentre
     }
 
     /// <summary>
+    /// Stops the countdown still running, if any, and starts a new one, so only one ticks.
+    /// </summary>
+    void RestartCountdown()
+    {
+        if (countdown != null)
+        {
+            StopCoroutine(countdown);
+        }
+        countdown = StartCountdown();
+        StartCoroutine(countdown);
+    }
+
+    /// <summary>
     /// Ticks once a second while time remains and the state is COUNTDOWN or STOP_BETTING. At 15
     /// seconds the final-chance sound plays. From 5 seconds betting is stopped, and the UI is
     /// disabled only on the tick that lands exactly on 5. At 0 the state becomes STOP_COUNTDOWN,
@@ -2262,12 +2275,7 @@ public class GameJoker : MonoBehaviour , GameCentre
         Debug.Log("powerSpinMode: " + powerSpinMode);
         Debug.Log("powerSpinValue: " + powerSpinValue);
         ShowPowerModeBeforeSpin();
-        if (countdown != null)
-        {
-            StopCoroutine(countdown);
-        }
-        countdown = StartCountdown();
-        StartCoroutine(countdown);
+        RestartCountdown();
     }
 
     /// <summary>
@@ -2388,12 +2396,7 @@ public class GameJoker : MonoBehaviour , GameCentre
         this.seatBetDict.Clear();
         CloseWinDialog();
         this.UpdateInPlayChips(inPlay);
-        if (countdown != null)
-        {
-            StopCoroutine(countdown);
-        }
-        countdown = StartCountdown();
-        StartCoroutine(countdown);
+        RestartCountdown();
         // Returns any chips still counted as in play to the balance and empties both stake
         // dictionaries for the new round.
         SendClearRequest();

@@ -739,6 +739,19 @@ public class GameSpin : MonoBehaviour, GameCentre
     }
 
     /// <summary>
+    /// Stops the countdown still running, if any, and starts a new one, so only one ticks.
+    /// </summary>
+    void RestartCountdown()
+    {
+        if (countdown != null)
+        {
+            StopCoroutine(countdown);
+        }
+        countdown = StartCountdown();
+        StartCoroutine(countdown);
+    }
+
+    /// <summary>
     /// Counts down once a second while the state is COUNTDOWN or STOP_BETTING. At 10 it warns of
     /// the last chance. From 5 down, betting is closed. At 0 the state becomes STOP_COUNTDOWN and
     /// the loop ends.
@@ -2153,12 +2166,7 @@ public class GameSpin : MonoBehaviour, GameCentre
         Debug.Log("powerSpinValue: " + powerSpinValue);
         ShowPowerModeBeforeSpin();
 
-        if (countdown != null)
-        {
-            StopCoroutine(countdown);
-        }
-        countdown = StartCountdown();
-        StartCoroutine(countdown);
+        RestartCountdown();
     }
 
     /// <summary>
@@ -2278,12 +2286,7 @@ public class GameSpin : MonoBehaviour, GameCentre
         // seatBetDict and resets every bet button.
         SendClearRequest();
 
-        if (countdown != null)
-        {
-            StopCoroutine(countdown);
-        }
-        countdown = StartCountdown();
-        StartCoroutine(countdown);
+        RestartCountdown();
     }
 
     public void UpdateHistoryResponse(string cmd, SFSObject obj)
