@@ -1892,7 +1892,6 @@ public class GameJoker : MonoBehaviour , GameCentre
         foreach (SpinHistory sh in spinHistory)
         {
 
-            string luckyNo = sh.luckyNo;
             spinHistoryDict.Add(count, sh);
             count++;
         }
