@@ -1,4 +1,5 @@
-// One test for each thing the player does, each run as the player runs the program against the stand-in server.
+// One test for each thing the player does, each run as the player runs the program against the
+// stand-in server.
 using UnityEngine;
 using UnityEngine.EventSystems;
 using GameServer;
